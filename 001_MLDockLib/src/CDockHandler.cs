@@ -178,7 +178,7 @@ namespace MLDockLib
         private void StartDock()
         {
             Console.WriteLine(mDock.mUSBServer.mStatus.ToString());
-            mHandler.SetState(CStateMachine.DockState.Start);
+            mHandler.SetState(CStateMachine.DockState.connecting | CStateMachine.DockState.add_server);
         }
     }
 }

@@ -213,7 +213,7 @@ namespace MLDockLib
                                 {
                                     Console.WriteLine("[Warn] Current Dock Status is " + p_dock.mHandler.statehandler.ToString());
                                     Console.WriteLine("[Warn] Restart to dock USB server connecting...");
-                                    p_dock.mHandler.SetState(DockState.connecting | DockState.StartServer);
+                                    p_dock.mHandler.SetState(DockState.connecting | DockState.start_server);
                                 }
                                 else
                                 {
@@ -258,7 +258,7 @@ namespace MLDockLib
                             }
                         // After a USB server error the dock handler runs its own recovery and this
                         // machine stops watching the dock.
-                        case (DockState.connecting | DockState.USBServerErr):
+                        case (DockState.connecting | DockState.USBServerFail):
                             {
                                 p_dock.mHandler.RecoverUSBServerFail();
                                 InformStateMachineEvent(CStateMachineEvent.DockUSBServerErr, p_dock.mDock.DockIP);

@@ -52,8 +52,8 @@ namespace MLDockLib
             server_connected,  // int 24
             UpdateSetting, //25
             WaitProcess,   //26
-            DeviceRecover_step1,   //27
-            DeviceRecover_step2,   //28
+            DeviceRecover1,   //27
+            DeviceRecover2,   //28
             USBServerFail,   //29
             WaitSMIArrive,  //30
             Stop_Delay,     //31
@@ -71,6 +71,7 @@ namespace MLDockLib
             working = 0x0400,  // int 1024
             close = 0x0500,  // int 1280
             idle = 0x600,  // int 1536
+            UpdateMachineStatus = idle,  // set by DockForm after the Scan button's docks are added
             stop = 0x700,  // int 1792
             Suspend = 0x800,    // int 2048
 

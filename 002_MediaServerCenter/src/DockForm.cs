@@ -34,6 +34,7 @@ namespace MediaServerCenter
         private Panel panel_Control;
         private Button btn_scan;
         private Button button2_Add;
+        private Button button2_Remove;
         private TextBox textBox_info;
         private Button btn_Setting;
         private NotifyIcon MLnotifyIcon;
@@ -48,6 +49,11 @@ namespace MediaServerCenter
         /// </summary>
         private Button btn = new Button();
         private Button btnSetting = new Button();
+        /// <summary>
+        /// Set once the window is shown. State machine events wait for it, so that every UI change
+        /// they make goes through Invoke on the UI thread.
+        /// </summary>
+        private ManualResetEvent mFormShown = new ManualResetEvent(false);
 
         private delegate void ButtonStatusHander(Button btn, bool status);
         public DockForm()
@@ -341,6 +347,7 @@ namespace MediaServerCenter
         /// </summary>
         private void DockForm_Shown(object sender, System.EventArgs e)
         {
+            this.mFormShown.Set();
             this.Visible = true;
             if (this.LF_Hidden)
             {
@@ -455,6 +462,8 @@ namespace MediaServerCenter
         }
         public void UIProcessStateEvent(object CMLUIStateMachine, CStateMachineInfo e)
         {
+            // The first scan can end before the window exists; its event waits for the window.
+            this.mFormShown.WaitOne();
             this.UIEventProcess(e);
         }
         private void UIEventProcess(CStateMachineInfo In_Event)
@@ -799,6 +808,7 @@ namespace MediaServerCenter
             this.btn_Setting = new Button();
             this.btn_scan = new Button();
             this.button2_Add = new Button();
+            this.button2_Remove = new Button();
             this.MLnotifyIcon = new NotifyIcon(this.components);
             this.MLMenuStrip = new ContextMenuStrip(this.components);
             this.Panel_Status.SuspendLayout();
@@ -870,6 +880,7 @@ namespace MediaServerCenter
             this.panel_Control.Controls.Add(this.listView1_DeviceList);
             this.panel_Control.Controls.Add(this.btn_scan);
             this.panel_Control.Controls.Add(this.button2_Add);
+            this.panel_Control.Controls.Add(this.button2_Remove);
             this.panel_Control.Dock = DockStyle.Fill;
             this.panel_Control.Location = new System.Drawing.Point(0, 0);
             this.panel_Control.Name = "panel_Control";
@@ -911,6 +922,16 @@ namespace MediaServerCenter
             this.button2_Add.Text = "Add";
             this.button2_Add.UseVisualStyleBackColor = true;
             this.button2_Add.Click += new EventHandler(this.button2_Add_Click);
+            this.button2_Remove.Font = new System.Drawing.Font("Microsoft JhengHei UI", 9f, System.Drawing.FontStyle.Regular, System.Drawing.GraphicsUnit.Point, 136);
+            this.button2_Remove.Location = new System.Drawing.Point(749, 90);
+            this.button2_Remove.Margin = new Padding(10, 10, 3, 3);
+            this.button2_Remove.Name = "button2_Remove";
+            this.button2_Remove.Size = new System.Drawing.Size(100, 25);
+            this.button2_Remove.TabIndex = 4;
+            this.button2_Remove.TabStop = false;
+            this.button2_Remove.Text = "Remove";
+            this.button2_Remove.UseVisualStyleBackColor = true;
+            this.button2_Remove.Click += new EventHandler(this.button2_Remove_Click);
             this.MLnotifyIcon.Text = "notifyIcon1";
             this.MLnotifyIcon.Visible = true;
             this.MLMenuStrip.ImageScalingSize = new System.Drawing.Size(32, 32);
