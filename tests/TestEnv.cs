@@ -7,6 +7,7 @@ using System.Windows.Forms;
 using MediaServerCenter;
 using MLDockLib;
 using MLMSIIni;
+using Xunit;
 
 namespace Tests
 {
@@ -123,20 +124,31 @@ namespace Tests
         public static DockForm OpenDashboard()
         {
             DockForm form = new DockForm();
+            Program.DkForm = form;
             form.Show();
             WaitFor(() => form.Visible);
             return form;
         }
 
         /// <summary>
-        /// Stops the dashboard's UI state machine, whose command queue all instances share, and
-        /// closes it.
+        /// Stops the dashboard's state machines, so that none takes a later test's commands from
+        /// the queue all instances share or raises events on a closed form, and closes it.
         /// </summary>
         public static void CloseDashboard(DockForm In_Form)
         {
-            In_Form.mDockManagement.mUIstatemachine.StateMachineStop();
-            Thread.Sleep(100);
+            StopStateMachines(In_Form);
             In_Form.Close();
+        }
+
+        public static void StopStateMachines(DockForm In_Form)
+        {
+            In_Form.mDockManagement.mUIstatemachine.StateMachineStop();
+            foreach (string ip in In_Form.mDockManagement.GetCurDockListIP())
+            {
+                In_Form.mDockManagement.GetTargetDock(ip).mHandler.StateMachineStop();
+            }
+            // A pass already under way ends, and the UI changes it invokes are made.
+            WaitFor(() => false, 500);
         }
 
         public static ListView List(DockForm In_Form)
@@ -165,6 +177,42 @@ namespace Tests
         public static Button RowButton(DockForm In_Form, int In_Idx)
         {
             return (Button)List(In_Form).Controls[In_Idx];
+        }
+    }
+}
+
+namespace Tests
+{
+    /// <summary>
+    /// All tests share one collection, so this runs once after the last. Mono closes the console
+    /// before it runs the finalizers that still write to it (~CMLThread), which would end the run
+    /// with a fatal error; from here on a failed console write is dropped.
+    /// </summary>
+    [CollectionDefinition("App")]
+    public class AppCollection : ICollectionFixture<AppCollection>, IDisposable
+    {
+        public void Dispose()
+        {
+            Console.SetOut(new ForgivingWriter(Console.Out));
+        }
+
+        private class ForgivingWriter : TextWriter
+        {
+            private readonly TextWriter mOut;
+
+            public ForgivingWriter(TextWriter In_Out) { mOut = In_Out; }
+
+            public override System.Text.Encoding Encoding { get { return mOut.Encoding; } }
+
+            public override void Write(char value)
+            {
+                try { mOut.Write(value); } catch (Exception) { }
+            }
+
+            public override void Write(string value)
+            {
+                try { mOut.Write(value); } catch (Exception) { }
+            }
         }
     }
 }

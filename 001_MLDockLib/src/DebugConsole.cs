@@ -8,7 +8,8 @@ namespace MLDockLib
     /// <summary>
     /// Every Write or WriteLine becomes its own line prefixed with local time as MMddHHmmss. The
     /// "u" pattern appends Z without converting to UTC, and removing four characters drops the
-    /// year.
+    /// year. The line is written through Write: TextWriter.WriteLine(string) calls Write(string)
+    /// on some runtimes (Mono), which would come back here.
     /// </summary>
     public class DebugConsole : StreamWriter
     {
@@ -23,11 +24,11 @@ namespace MLDockLib
         
         public override void Write(string value)
         {
-            base.WriteLine(DateTime.Now.ToString("u").Replace(":", "").Replace(" ", "").Replace("-", "").Replace("Z", "").Remove(0, 4) + " " + value);
+            base.Write(DateTime.Now.ToString("u").Replace(":", "").Replace(" ", "").Replace("-", "").Replace("Z", "").Remove(0, 4) + " " + value + this.NewLine);
         }
         public override void WriteLine(string value)
         {
-            base.WriteLine(DateTime.Now.ToString("u").Replace(":", "").Replace(" ", "").Replace("-", "").Replace("Z", "").Remove(0, 4) + " " + value);
+            base.Write(DateTime.Now.ToString("u").Replace(":", "").Replace(" ", "").Replace("-", "").Replace("Z", "").Remove(0, 4) + " " + value + this.NewLine);
         }
 
     }

@@ -31,7 +31,7 @@ namespace MLDockLib
 
         public static DialogResult Show(string In_Title, string In_Message, MsgType In_Type, bool In_TopMost)
         {
-            Console.WriteLine("[MessageForm] " + In_Type + ": " + In_Title);
+            Console.WriteLine("[MessageForm] " + In_Title);
             using (MessageForm form = new MessageForm(In_Title, In_Message, In_Type))
             {
                 form.TopMost = In_TopMost;
