@@ -27,6 +27,8 @@ namespace Tests
             Dir = Path.Combine(Path.GetTempPath(), "msc_tests", Guid.NewGuid().ToString("N"));
             Directory.CreateDirectory(Path.Combine(Dir, "docks"));
             Environment.SetEnvironmentVariable("STUB_DOCKS", Docks);
+            // Relative paths, like the service's pipe file under Mono, land here.
+            Environment.CurrentDirectory = Dir;
             Service("Running", "1");
             Service("VirtualHub", "1");
             SetupIni.Fullfilepath = Path.Combine(Dir, "Setting.ini");

@@ -1,0 +1,128 @@
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using MLDockLib;
+using MLMSIIni;
+using MLUSBService;
+using Xunit;
+using static Tests.TestEnv;
+using Status = MLUSBService.CUSBServerInfo.USBServiceStatus;
+
+namespace Tests
+{
+    /// <summary>
+    /// The rules that the jobs rest on.
+    /// </summary>
+    [Collection("App")]
+    public class RuleTests
+    {
+        [Fact]
+        public void SettingsGiveTheCodesDefaultsAndReadBackWhatIsWritten()
+        {
+            Setup();
+            SetupIni.Fullfilepath = Path.Combine(Dir, "missing.ini");
+            Assert.Equal(new[] { 2, 5000, 5, 1, 6, 5, 13, 13 }, new[] { SetupIni.GetSsTimeout(), SetupIni.GetPTimeout(), SetupIni.GetTimeout(),
+                SetupIni.GetPingCount(), SetupIni.GetCheckServer_Time(), SetupIni.GetStartDelay(), SetupIni.GetdeviceRecover2Delay(), SetupIni.GetDelayCount() });
+            Assert.Equal("70B3D553", SetupIni.GetMAC_Begin());
+            Assert.False(SetupIni.BoolCheckOnce());
+
+            SetupIni.BoolCheckOnce(true);
+            SetupIni.SetIniStr("Scan", "TargetDockIP", "127.0.0.2");
+            SetupIni.SetIniStr("setting", "TIMEOUT", "x");
+            Assert.Equal(new[] { "[Setting]", "CheckOnce=1", "TIMEOUT=x", "[Scan]", "TargetDockIP=127.0.0.2" }, File.ReadAllLines(SetupIni.Fullfilepath));
+            Assert.True(SetupIni.BoolCheckOnce());
+            Assert.Equal(5, SetupIni.GetTimeout());
+            SetupIni.SetIniStr("Setting", "Timeout", "7");
+            Assert.Equal(7, SetupIni.GetTimeout());
+            Assert.Equal("127.0.0.2", SetupIni.GetIniStr("SCAN", "targetdockip"));
+
+            SetupIni.SetIniStr("Setting", "Version", "1.0.0");
+            Assert.True(SetupIni.BoolCheckAppVersion("1.0.0"));
+            Assert.False(SetupIni.BoolCheckAppVersion("1.0"));
+            CIfINI.SetIniStr("Scan", "AutoStart", "true", SetupIni.Fullfilepath);
+            Assert.False(SetupIni.GetIniBool("Scan", "AutoStart"));
+        }
+
+        [Fact]
+        public void NamesSetUnderOneNameAreReadUnderTheOther()
+        {
+            Assert.Equal(UICtrlCmd.start, UICtrlCmd.Active);
+            Assert.Equal(UICtrlCmd.stop, UICtrlCmd.Sleep);
+            Assert.Equal(0, (int)CStateMachineEvent.DockListUpdate);
+            Assert.Equal(CStateMachineEvent.ScanDone, CStateMachineEvent.DockListUpdate);
+            Assert.Equal(CStateMachineEvent.DockStatusUpdate, CStateMachineEvent.AddServerDone);
+            Assert.Equal(CStateMachineEvent.DockStatusUpdate, CStateMachineEvent.DockUSBServerErr);
+            Assert.Equal(CStateMachineEvent.DockStart, CStateMachineEvent.DockIsStart);
+            Assert.Equal(CStateMachineEvent.DockStop, CStateMachineEvent.DockIsStop);
+            Assert.Equal(4, new[] { CStateMachineEvent.ScanDone, CStateMachineEvent.DockStatusUpdate, CStateMachineEvent.DockStart, CStateMachineEvent.DockStop }.Distinct().Count());
+        }
+
+        [Fact]
+        public void UpdateDockListReportsAddedVanishedAndChangedDocks()
+        {
+            Setup();
+            Dock("127.0.0.2", "70:B3:D5:53:00:02");
+            Dock("127.0.0.3", "70:B3:D5:53:00:03");
+            CMLDockManagement management = new CMLDockManagement();
+            management.mUIstatemachine = new CMLUIStateMachine(new List<CDockHandler>());
+            management.mUIstatemachine.listDockInSubnet = new List<CUSBServerInfo>
+            {
+                new CUSBServerInfo { ServerIP = "127.0.0.2", mStatus = Status.WaitingForConnect },
+                new CUSBServerInfo { ServerIP = "127.0.0.3", mStatus = Status.WaitingForConnect }
+            };
+            management.UpdateDockList();
+            Assert.Equal(new[] { "127.0.0.2", "127.0.0.3" }, management.ListDock2Add.Select(x => x.mDock.DockIP));
+            CDockHandler dock2 = management.GetTargetDock("127.0.0.2");
+            Assert.True(WaitFor(() => dock2.mHandler.statehandler == CStateMachine.DockState.idle));
+
+            management.mUIstatemachine.listDockInSubnet = new List<CUSBServerInfo>
+            {
+                new CUSBServerInfo { ServerIP = "127.0.0.2", mStatus = Status.OnlineAndReady }
+            };
+            management.UpdateDockList();
+            Assert.Empty(management.ListDock2Add);
+            Assert.Equal(new[] { "127.0.0.2", "127.0.0.3" }, management.ListDock2StatusChanged.Select(x => x.mDock.DockIP).OrderBy(x => x));
+            Assert.Equal(Status.OfflineAndRemove, management.GetTargetDock("127.0.0.3").mDock.mUSBServer.mStatus);
+            Assert.True(dock2.mDock.mCtrlInterface.isDocking);
+
+            management.mUIstatemachine.listDockInSubnet = new List<CUSBServerInfo>
+            {
+                new CUSBServerInfo { ServerIP = "127.0.0.2", mStatus = Status.OnlineAndBusy },
+                new CUSBServerInfo { ServerIP = "127.0.0.3", mStatus = Status.WaitingForConnect }
+            };
+            management.UpdateDockList();
+            Assert.Equal(2, management.ListDock2StatusChanged.Count);
+            Assert.Equal(2, management.GetCurDockListIP().Count);
+        }
+
+        [Fact]
+        public void OrderedBufferKeepsOrderAndPopsOnlyMatches()
+        {
+            CMLOrderedBuffer<CUICmdMessage> buffer = new CMLOrderedBuffer<CUICmdMessage>();
+            CUICmdMessage scan = new CUICmdMessage { mUICtrlCmd = UICtrlCmd.ScanByUSBService };
+            CUICmdMessage stop = new CUICmdMessage { mUICtrlCmd = UICtrlCmd.stop };
+            CUICmdMessage recover = new CUICmdMessage { mUICtrlCmd = UICtrlCmd.SM768_Recover };
+            Assert.True(buffer.Enqueue(scan));
+            Assert.True(buffer.Enqueue(stop));
+            Assert.True(buffer.Insert(0, recover));
+            Assert.False(buffer.PopItem(out CUICmdMessage none, x => x.mUICtrlCmd == UICtrlCmd.start));
+            Assert.True(buffer.PopItem(out CUICmdMessage popped, x => x.mUICtrlCmd == UICtrlCmd.stop));
+            Assert.Same(stop, popped);
+            Assert.True(buffer.TryDequeue(out CUICmdMessage first));
+            Assert.Same(recover, first);
+            Assert.True(buffer.MLFind(out CUICmdMessage found, x => x.mUICtrlCmd == UICtrlCmd.ScanByUSBService));
+            Assert.Same(scan, found);
+        }
+
+        [Fact]
+        public void ValidateIPTakesOnlyDottedIPv4()
+        {
+            Assert.True(ValidationFunc.ValidateIP("192.168.0.254"));
+            Assert.False(ValidationFunc.ValidateIP("300.1.1.1"));
+            Assert.False(ValidationFunc.ValidateIP("127.0.0"));
+            Assert.False(ValidationFunc.ValidateIP("127.0..2"));
+            Assert.False(ValidationFunc.ValidateIP("127.0.0.+2"));
+            Assert.False(ValidationFunc.ValidateIP(""));
+        }
+    }
+}
