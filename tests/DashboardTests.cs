@@ -160,6 +160,8 @@ namespace Tests
         {
             Setup("Scan/net100M=1");
             Dock("127.0.0.2", "70:B3:D5:53:00:02");
+            string pipe = MLMSIIni.CIfINI.ini_path_MLMS_pipe;
+            File.WriteAllText(pipe, "[SrvCtrl]\nIsAviable=1\nIsReady=1\n[AppCtrl]\nCmdType=0\n[SM768Public]\nTopQuality=50\n");
             DockForm form = OpenDashboard();
             try
             {
@@ -174,6 +176,8 @@ namespace Tests
                 // net100M asks for U2: the dock's U3 is changed and the dock rebooted.
                 Assert.Equal("U2", DockValue("127.0.0.2", "USBV"));
                 Assert.Equal("1", DockValue("127.0.0.2", "REBOOTS"));
+                // [SMI] isCheckImgQuality: the service gets the SM768 quality from Setting.ini.
+                Assert.Equal(83, MLMSIIni.CIfINI.GetIniInt("SM768Public", "TopQuality", 0, pipe));
 
                 action.PerformClick();
                 Assert.True(WaitFor(() => action.Text == "Start" && action.Enabled, 40000));
