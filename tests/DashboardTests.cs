@@ -82,8 +82,7 @@ namespace Tests
             Dock("127.0.0.3", "70:B3:D5:53:00:03");
             new MLUSBService.CUSBService("127.0.0.2", 0).AddServer();
             new MLUSBService.CUSBService("127.0.0.3", 0).ConnectServer(true);
-            DockForm form = OpenDashboard();
-            try
+            WithDashboard(form =>
             {
                 Assert.True(WaitFor(() => Row(form, "127.0.0.2") != null && Row(form, "127.0.0.3") != null));
                 Assert.True(WaitFor(() => Row(form, "127.0.0.3")[3] == "Online" && Row(form, "127.0.0.2")[3] == "Ready"));
@@ -92,11 +91,7 @@ namespace Tests
                 File.Delete(Path.Combine(Docks, "127.0.0.3.ini"));
                 Assert.True(WaitFor(() => Row(form, "127.0.0.3")[3] == "Offline" && Row(form, "127.0.0.2")[3] == "Online", 25000));
                 Assert.Contains("127.0.0.2 Status Changed: Online", Find<TextBox>(form, "textBox_info").Text);
-            }
-            finally
-            {
-                CloseDashboard(form);
-            }
+            });
         }
 
         [Fact]
@@ -106,19 +101,14 @@ namespace Tests
             Dock("127.0.0.2", "70:B3:D5:53:00:02");
             Dock("127.0.0.3", "70:B3:D5:53:00:03");
             Dock("127.0.0.4", "00:11:22:33:44:55");
-            DockForm form = OpenDashboard();
-            try
+            WithDashboard(form =>
             {
                 Click(form, "btn_scan");
                 Assert.True(WaitFor(() => Row(form, "127.0.0.2") != null && Row(form, "127.0.0.3") != null
                     && Find<Button>(form, "btn_scan").Text == "Scan"));
                 Assert.Null(Row(form, "127.0.0.4"));
                 Assert.Equal("70:B3:D5:53:00:03", Row(form, "127.0.0.3")[1]);
-            }
-            finally
-            {
-                CloseDashboard(form);
-            }
+            });
         }
 
         [Fact]
@@ -126,8 +116,7 @@ namespace Tests
         {
             Setup();
             Dock("127.0.0.2", "70:B3:D5:53:00:02");
-            DockForm form = OpenDashboard();
-            try
+            WithDashboard(form =>
             {
                 foreach (string ip in new[] { "300.1.1.1", "127.0.0.2", "127.0.0.2" })
                 {
@@ -148,11 +137,7 @@ namespace Tests
                 OnDialog<AddIPForm>(dlg => { Find<TextBox>(dlg, "tbox_IP").Text = "127.0.0.3"; Click(dlg, "btn_Cancel"); });
                 Click(form, "button2_Add");
                 Assert.Equal(1, List(form).Items.Count);
-            }
-            finally
-            {
-                CloseDashboard(form);
-            }
+            });
         }
 
         [Fact]
@@ -162,8 +147,7 @@ namespace Tests
             Dock("127.0.0.2", "70:B3:D5:53:00:02");
             string pipe = MLMSIIni.CIfINI.ini_path_MLMS_pipe;
             File.WriteAllText(pipe, "[SrvCtrl]\nIsAviable=1\nIsReady=1\n[AppCtrl]\nCmdType=0\n[SM768Public]\nTopQuality=50\n");
-            DockForm form = OpenDashboard();
-            try
+            WithDashboard(form =>
             {
                 form.AddDockListitem(form.mDockManagement.AddDockHandlerToList("127.0.0.2"));
                 Select(form, "127.0.0.2");
@@ -183,11 +167,7 @@ namespace Tests
                 Assert.True(WaitFor(() => action.Text == "Start" && action.Enabled, 40000));
                 Assert.Equal("", Servers("Connected"));
                 Assert.Equal("127.0.0.2", Servers("Registered"));
-            }
-            finally
-            {
-                CloseDashboard(form);
-            }
+            });
         }
 
         [Fact]
@@ -195,8 +175,7 @@ namespace Tests
         {
             Setup();
             Dock("127.0.0.2", "70:B3:D5:53:00:02");
-            DockForm form = OpenDashboard();
-            try
+            WithDashboard(form =>
             {
                 form.AddDockListitem(form.mDockManagement.AddDockHandlerToList("127.0.0.2"));
                 Select(form, "127.0.0.2");
@@ -235,19 +214,14 @@ namespace Tests
                 Assert.Equal("Desk", DockValue("127.0.0.9", "IDNAME"));
                 Assert.Contains("[ID]:Desk [MAC]:70:B3:D5:53:00:02 [SN]:SN-127.0.0.2 [Set IP]: 127.0.0.2->127.0.0.9", File.ReadAllText(SetupIni.IPRecordfilepath));
                 Assert.Equal("127.0.0.9", SetupIni.GetIniStr("Scan", "TargetDockIP"));
-            }
-            finally
-            {
-                CloseDashboard(form);
-            }
+            });
         }
 
         [Fact]
         public void AutoConnectDialogEditsTargetDockIpAndAutoStart()
         {
             Setup();
-            DockForm form = OpenDashboard();
-            try
+            WithDashboard(form =>
             {
                 OnDialog<AutoConnectIPForm>(dlg =>
                 {
@@ -258,11 +232,7 @@ namespace Tests
                 Click(form, "btn_Setting");
                 Assert.Equal("127.0.0.3", SetupIni.GetIniStr("Scan", "TargetDockIP"));
                 Assert.True(SetupIni.GetIniBool("Scan", "AutoStart"));
-            }
-            finally
-            {
-                CloseDashboard(form);
-            }
+            });
         }
 
         [Fact]
@@ -270,17 +240,12 @@ namespace Tests
         {
             Setup("Scan/AutoStart=1", "Scan/TargetDockIP=127.0.0.2");
             Dock("127.0.0.2", "70:B3:D5:53:00:02");
-            DockForm form = OpenDashboard();
-            try
+            WithDashboard(form =>
             {
                 Assert.NotNull(Row(form, "127.0.0.2"));
                 Assert.True(WaitFor(() => Row(form, "127.0.0.2")[3] == "Online" && RowButton(form, 0).Text == "Stop"));
                 Assert.Equal("127.0.0.2", Servers("Connected"));
-            }
-            finally
-            {
-                CloseDashboard(form);
-            }
+            });
         }
 
         [Fact]
@@ -288,8 +253,7 @@ namespace Tests
         {
             Setup();
             Dock("127.0.0.2", "70:B3:D5:53:00:02");
-            DockForm form = OpenDashboard();
-            try
+            WithDashboard(form =>
             {
                 form.AddDockListitem(form.mDockManagement.AddDockHandlerToList("127.0.0.2"));
                 Assert.True(WaitFor(() => Servers("Registered") == "127.0.0.2"));
@@ -298,11 +262,7 @@ namespace Tests
                 Assert.Null(Row(form, "127.0.0.2"));
                 Assert.Empty(form.mDockManagement.GetCurDockListIP());
                 Assert.Equal("", Servers("Registered"));
-            }
-            finally
-            {
-                CloseDashboard(form);
-            }
+            });
         }
 
         [Fact]
@@ -310,8 +270,7 @@ namespace Tests
         {
             Setup();
             Dock("127.0.0.2", "70:B3:D5:53:00:02");
-            DockForm form = OpenDashboard();
-            try
+            WithDashboard(form =>
             {
                 form.AddDockListitem(form.mDockManagement.AddDockHandlerToList("127.0.0.2"));
                 Assert.True(WaitFor(() => Servers("Registered") == "127.0.0.2"));
@@ -331,11 +290,7 @@ namespace Tests
                 tray.ContextMenuStrip.Items.Cast<ToolStripItem>().Single(x => x.Text == "Exit").PerformClick();
                 Assert.True(WaitFor(() => form.IsDisposed || !form.Visible));
                 Assert.Equal("", Servers("Registered"));
-            }
-            finally
-            {
-                if (!form.IsDisposed) CloseDashboard(form);
-            }
+            });
         }
 
         [Fact]
@@ -343,8 +298,7 @@ namespace Tests
         {
             Setup();
             Dock("127.0.0.2", "70:B3:D5:53:00:02", "090c:768");
-            DockForm form = OpenDashboard();
-            try
+            WithDashboard(form =>
             {
                 CDockHandler handler = form.mDockManagement.AddDockHandlerToList("127.0.0.2");
                 form.AddDockListitem(handler);
@@ -362,11 +316,7 @@ namespace Tests
                     && !form.mDockManagement.mUIstatemachine.isSMIRecoverTriggered, 40000));
                 Assert.Equal("127.0.0.2", Servers("Connected"));
                 Assert.Equal("", Servers("DeviceOff"));
-            }
-            finally
-            {
-                CloseDashboard(form);
-            }
+            });
         }
 
         [Fact]
@@ -375,8 +325,7 @@ namespace Tests
             Setup();
             Dock("127.0.0.2", "70:B3:D5:53:00:09");
             Dock("127.0.0.3", "70:B3:D5:53:00:01");
-            DockForm form = OpenDashboard();
-            try
+            WithDashboard(form =>
             {
                 form.AddDockListitem(form.mDockManagement.AddDockHandlerToList("127.0.0.2"));
                 form.AddDockListitem(form.mDockManagement.AddDockHandlerToList("127.0.0.3"));
@@ -387,11 +336,7 @@ namespace Tests
                         .Invoke(list, new object[] { new ColumnClickEventArgs(column) });
                     Assert.Equal(new[] { "127.0.0.3", "127.0.0.2" }, list.Items.Cast<ListViewItem>().Select(x => x.SubItems[2].Text));
                 }
-            }
-            finally
-            {
-                CloseDashboard(form);
-            }
+            });
         }
     }
 }

@@ -123,13 +123,23 @@ namespace Tests
             Find<Button>(In_Root, In_Name).PerformClick();
         }
 
-        public static DockForm OpenDashboard()
+        /// <summary>
+        /// Runs In_Test on a new dashboard, shown as Program shows it, and closes it after.
+        /// </summary>
+        public static void WithDashboard(Action<DockForm> In_Test)
         {
             DockForm form = new DockForm();
             Program.DkForm = form;
             form.Show();
             WaitFor(() => form.Visible);
-            return form;
+            try
+            {
+                In_Test(form);
+            }
+            finally
+            {
+                if (!form.IsDisposed) CloseDashboard(form);
+            }
         }
 
         /// <summary>
