@@ -176,8 +176,7 @@ namespace MLUSBService
         public bool DisconnectDevice(string In_VID, string In_PID)
         {
             string device = In_VID + ":" + In_PID;
-            if (!IsIn("Connected", ServerIP) || !GetInfo(ServerIP).mdeviceList.Any(x => x.DeviceVID + ":" + x.DevicePID == device)
-                || IsIn("DeviceOff", ServerIP + "/" + device))
+            if (!IsIn("Connected", ServerIP) || !HasDevice(GetInfo(ServerIP), device) || IsIn("DeviceOff", ServerIP + "/" + device))
             {
                 return false;
             }
@@ -208,12 +207,13 @@ namespace MLUSBService
                 return null;
             }
             List<CUSBServerInfo> servers = new List<CUSBServerInfo>();
+            List<string> devicesOff = GetList("DeviceOff");
             foreach (string ip in GetList("Registered").Where(CDockInfo.IsAnswering))
             {
                 CUSBServerInfo info = GetInfo(ip);
                 if (!IsIn("Connected", ip))
                     info.mStatus = CUSBServerInfo.USBServiceStatus.WaitingForConnect;
-                else if (GetList("DeviceOff").Any(x => x.StartsWith(ip + "/")))
+                else if (devicesOff.Any(x => x.StartsWith(ip + "/")))
                     info.mStatus = CUSBServerInfo.USBServiceStatus.OnlineButNoDevice;
                 else
                     info.mStatus = CUSBServerInfo.USBServiceStatus.OnlineAndReady;
@@ -250,13 +250,19 @@ namespace MLUSBService
         /// </summary>
         private void RaiseHubEvent(string In_Device, bool In_IsArrive)
         {
-            if (In_Device != SM768 || !GetInfo(ServerIP).mdeviceList.Any(x => x.DeviceVID + ":" + x.DevicePID == SM768))
+            CUSBServerInfo info = GetInfo(ServerIP);
+            if (In_Device != SM768 || !HasDevice(info, SM768))
             {
                 return;
             }
-            string id = "USB\\VID_090C&PID_768\\" + GetInfo(ServerIP).ServerID;
+            string id = "USB\\VID_090C&PID_768\\" + info.ServerID;
             ManagementEventWatcher.RaiseEvent(In_IsArrive ? "__InstanceCreationEvent" : "__InstanceDeletionEvent",
                 new ManagementBaseObject("Win32_USBHub", new Dictionary<string, object> { { "DeviceID", id }, { "PNPDeviceID", id } }));
+        }
+
+        private static bool HasDevice(CUSBServerInfo In_Info, string In_Device)
+        {
+            return In_Info.mdeviceList.Any(x => x.DeviceVID + ":" + x.DevicePID == In_Device);
         }
 
         private static List<string> GetList(string In_Key)

@@ -25,7 +25,7 @@ namespace Tests
         public static void Setup(params string[] In_Settings)
         {
             Dir = Path.Combine(Path.GetTempPath(), "msc_tests", Guid.NewGuid().ToString("N"));
-            Directory.CreateDirectory(Path.Combine(Dir, "docks"));
+            Directory.CreateDirectory(Docks);
             Environment.SetEnvironmentVariable("STUB_DOCKS", Docks);
             // Relative paths, like the service's pipe file under Mono, land here.
             Environment.CurrentDirectory = Dir;
