@@ -79,6 +79,11 @@ namespace System.Management
             }
         }
 
+        public void Dispose()
+        {
+            Stop();
+        }
+
         /// <summary>
         /// Hands an instance event for In_Target to every started watcher whose query names
         /// In_EventClass.

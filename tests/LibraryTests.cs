@@ -83,12 +83,16 @@ namespace Tests
                 // A command is pending, so the next one waits.
                 CIfINI.SetIniBool(CMSSrvIni.Section_SrvCtrl, CMSSrvIni.key_IsReady, true, pipe);
                 Assert.False(client.CheckNicPowerConfig());
+                client.SetSMI768Quality(new CSM768Quality_Public { TopQulity = 70 });
+                Assert.Equal((int)CPipeMsg.MLPipeMsgType.VirtualHubInit, CIfINI.GetIniInt(CMSSrvIni.Section_AppCtrl, CMSSrvIni.Key_CmdType, -1, pipe));
             }
             finally
             {
                 CMLMServiceClient.setTimeOutCounter = counter;
             }
 
+            // The service has taken the pending command.
+            CIfINI.SetIniInt(CMSSrvIni.Section_AppCtrl, CMSSrvIni.Key_CmdType, 0, pipe);
             client.SetSMI768Quality(new CSM768Quality_Public { TopQulity = 70 });
             Assert.Equal(70, client.GetSMI768Quality().TopQulity);
             Assert.Equal((int)CPipeMsg.MLPipeMsgType.SetSM768Quality, CIfINI.GetIniInt(CMSSrvIni.Section_AppCtrl, CMSSrvIni.Key_CmdType, -1, pipe));

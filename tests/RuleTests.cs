@@ -1,6 +1,7 @@
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
+using System.Threading.Tasks;
 using MLDockLib;
 using MLMSIIni;
 using MLUSBService;
@@ -68,10 +69,12 @@ namespace Tests
             management.mUIstatemachine.listDockInSubnet = new List<CUSBServerInfo>
             {
                 new CUSBServerInfo { ServerIP = "127.0.0.2", mStatus = Status.WaitingForConnect },
-                new CUSBServerInfo { ServerIP = "127.0.0.3", mStatus = Status.WaitingForConnect }
+                new CUSBServerInfo { ServerIP = "127.0.0.3", mStatus = Status.Docking }
             };
             management.UpdateDockList();
             Assert.Equal(new[] { "127.0.0.2", "127.0.0.3" }, management.ListDock2Add.Select(x => x.mDock.DockIP));
+            // A server that the service reports docking gives a docking dock.
+            Assert.True(management.GetTargetDock("127.0.0.3").mDock.mCtrlInterface.isDocking);
             CDockHandler dock2 = management.GetTargetDock("127.0.0.2");
             Assert.True(WaitFor(() => dock2.mHandler.statehandler == CStateMachine.DockState.idle));
 
@@ -96,8 +99,51 @@ namespace Tests
         }
 
         [Fact]
-        public void OrderedBufferKeepsOrderAndPopsOnlyMatches()
+        public void UIStateMachineGoesIdleWhenItsDockLeavesTheListOrTheService()
         {
+            Setup();
+            Dock("127.0.0.2", "70:B3:D5:53:00:02");
+            List<CDockHandler> docks = new List<CDockHandler>();
+            CMLUIStateMachine machine = new CMLUIStateMachine(docks);
+            List<CStateMachineEvent> events = new List<CStateMachineEvent>();
+            machine.StateMachineEventHandler += (s, e) => { lock (events) events.Add(e.Event); };
+            CDockHandler handler = new CDockHandler(new CMLDock("127.0.0.2"), true);
+            // The dock's own machine and queue are held still, so the dock stays in the state set here.
+            Assert.True(WaitFor(() => handler.mHandler.statehandler == CStateMachine.DockState.idle));
+            handler.mHandler.StateMachineStop();
+            handler.isStopDockHandler = true;
+            machine.StateMachineStart();
+            try
+            {
+                // Removed while the machine waits on it, connecting or stopping.
+                handler.mHandler.SetState(CStateMachine.DockState.connecting | CStateMachine.DockState.check_server);
+                foreach (UICtrlCmd cmd in new[] { UICtrlCmd.start, UICtrlCmd.stop })
+                {
+                    docks.Add(handler);
+                    machine.PutTask(new CUICmdMessage { DockIP = "127.0.0.2", mUICtrlCmd = cmd });
+                    Assert.True(WaitFor(() => machine.statehandler == (cmd == UICtrlCmd.start ? CStateMachine.DockState.connecting : CStateMachine.DockState.stop)));
+                    docks.Remove(handler);
+                    Assert.True(WaitFor(() => machine.statehandler == CStateMachine.DockState.idle, 2000));
+                }
+
+                // Started, then gone from the service's list before the machine reads it back.
+                docks.Add(handler);
+                handler.mHandler.SetState(CStateMachine.DockState.working);
+                File.Delete(Path.Combine(Docks, "127.0.0.2.ini"));
+                machine.PutTask(new CUICmdMessage { DockIP = "127.0.0.2", mUICtrlCmd = UICtrlCmd.start });
+                Assert.True(WaitFor(() => { lock (events) return events.Contains(CStateMachineEvent.DockStart); }));
+                Assert.True(WaitFor(() => machine.statehandler == CStateMachine.DockState.idle, 2000));
+            }
+            finally
+            {
+                machine.StateMachineStop();
+            }
+        }
+
+        [Fact]
+        public void CommandQueuesKeepOrderPopOnlyMatchesAndStayUsableWhenEmpty()
+        {
+            Setup();
             CMLOrderedBuffer<CUICmdMessage> buffer = new CMLOrderedBuffer<CUICmdMessage>();
             CUICmdMessage scan = new CUICmdMessage { mUICtrlCmd = UICtrlCmd.ScanByUSBService };
             CUICmdMessage stop = new CUICmdMessage { mUICtrlCmd = UICtrlCmd.stop };
@@ -112,6 +158,17 @@ namespace Tests
             Assert.Same(recover, first);
             Assert.True(buffer.MLFind(out CUICmdMessage found, x => x.mUICtrlCmd == UICtrlCmd.ScanByUSBService));
             Assert.Same(scan, found);
+
+            // An empty queue answers false or null, and the next caller, on any thread, gets in.
+            Assert.True(buffer.TryDequeue(out CUICmdMessage last));
+            Assert.False(buffer.TryDequeue(out CUICmdMessage empty));
+            Assert.True(Task.Run(() => buffer.Enqueue(stop)).Result);
+            CUICtrlIF dockQueue = new CUICtrlIF();
+            Assert.Null(dockQueue.GetTask());
+            Assert.True(Task.Run(() => dockQueue.PutTask(stop)).Result);
+            CMLDockManagement management = new CMLDockManagement();
+            Assert.Null(management.GetTask());
+            Assert.True(Task.Run(() => management.PutTask(new CUICmdMessage { IsRequireOrder = false })).Result);
         }
 
         [Fact]

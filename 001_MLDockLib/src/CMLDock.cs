@@ -106,7 +106,6 @@ namespace MLDockLib
             DockIP = In_USBServer.ServerIP;
             Name = GetId();
             MAC = GetMAC();
-            mUSBServer = In_USBServer;
             mUSBservice = new CUSBService(DockIP, mPTimeout);
             mUSBservice.mUACBuffer = SetupIni.GetUACBuffer();
             mUSBservice.DockSNum = In_USBServer.ServerID;
@@ -114,6 +113,9 @@ namespace MLDockLib
             {
                 InitialUSBService();
             }
+            // Taken after InitialUSBService, which resets the status, so the server's own status
+            // stays.
+            mUSBServer = In_USBServer;
 
             if (Status.Docking == mUSBServer.mStatus ||
                 Status.HaveBeenAdded == mUSBServer.mStatus ||

@@ -222,8 +222,10 @@ namespace MLDockLib
         public List<string> UpdateDockList_ScanBtn() {
             Console.WriteLine("UpdateDockList_ScanBtn");
             List<string> ListDockIP = DockList.Select(x => x.mDock.DockIP).ToList();
-            if (mUIstatemachine.ExistsDock.Any()) {
-                ListDockIP = mUIstatemachine.ExistsDock.Except(ListDockIP).ToList();
+            lock (mUIstatemachine.ExistsDock) {
+                if (mUIstatemachine.ExistsDock.Any()) {
+                    ListDockIP = mUIstatemachine.ExistsDock.Except(ListDockIP).ToList();
+                }
             }
             return ListDockIP;
         }
@@ -368,13 +370,12 @@ namespace MLDockLib
         }
 
         /// <summary>
-        /// Dequeue throws InvalidOperationException on an empty queue, so callers check Count
-        /// first.
+        /// Returns null when the mutex is not won within 100 ms or the queue is empty.
         /// </summary>
         public CUICmdMessage GetTask() {
             CUICmdMessage ret = null;
             if (UITaskQueue_mutex.WaitOne(100)) {
-                ret = UITaskQueue.Dequeue();
+                ret = (UITaskQueue.Count > 0) ? UITaskQueue.Dequeue() : null;
                 UITaskQueue_mutex.ReleaseMutex();
             }
             return ret;
@@ -497,18 +498,23 @@ namespace MLDockLib
 
         /// <summary>
         /// isClosing is set first so timer and network callbacks return early. Watchers are stopped
-        /// before docks are torn down. Requires start() to have run, or the watchers are null.
+        /// and disposed before docks are torn down; the network handler and the message thread end
+        /// last. Requires start() to have run, or the watchers are null.
         /// </summary>
         public void FormClose() {
             isClosing = true;
             StopUSBWatch();
             UIupdateInterval_Stop();
             CleanUpDockList();
+            System.Net.NetworkInformation.NetworkChange.NetworkAddressChanged -= AddressChangedCallback;
+            Thread_UIMsgHandler.ThreadStop();
         }
 
         private void StopUSBWatch() {
             USBDeviceWatcher_Remove.Stop();
             USBDeviceWatcher_Arrive.Stop();
+            USBDeviceWatcher_Remove.Dispose();
+            USBDeviceWatcher_Arrive.Dispose();
         }
         #endregion Packet process
 

@@ -151,9 +151,9 @@ namespace MLDockLib
         public void SetSMI768Quality(CSM768Quality_Public in_Quality)
         {
             CIfINI.SetIniInt(CMSSrvIni.ini_SM768Public_sectionName, CMSSrvIni.Key_TopQuality, in_Quality.TopQulity, ini_path);
-            // Unlike SendControlCmd, this writes the quality and the command without waiting for
-            // the service to be ready.
-            SendCmd(CPipeMsg.MLPipeMsgType.SetSM768Quality);
+            // The command waits, as the others do, until the service is ready and no command is
+            // pending.
+            SendControlCmd(setTimeOutCounter, CPipeMsg.MLPipeMsgType.SetSM768Quality);
         }
 
         public CSM768Quality_Public GetSMI768Quality()

@@ -39,11 +39,12 @@ namespace MLDockLib
         
             if (CMLCmdBuffer_mutex.WaitOne(mMutexTimeout))
             {
-                // On an empty list this[0] throws ArgumentOutOfRangeException.
-                out_obj = this[0];
-                this.RemoveAt(0);
+                // An empty list gives false, as a failed wait does.
+                bool IsDequeued = this.Count > 0;
+                out_obj = IsDequeued ? this[0] : default(T);
+                if (IsDequeued) this.RemoveAt(0);
                 CMLCmdBuffer_mutex.ReleaseMutex();
-                return true;
+                return IsDequeued;
             }
             else
             {
@@ -97,11 +98,12 @@ namespace MLDockLib
             bool IsItemFound = false;
             if (CMLCmdBuffer_mutex.WaitOne(mMutexTimeout))
             {
-                out_obj = this.Find(in_match);
+                int FoundIdx = this.FindIndex(in_match);
+                out_obj = (FoundIdx >= 0) ? this[FoundIdx] : default(T);
 
-                if ( out_obj != null)
+                if (FoundIdx >= 0)
                 {
-                    this.Remove(out_obj);
+                    this.RemoveAt(FoundIdx);
                     IsItemFound = true;
                 }
 

@@ -107,7 +107,7 @@ namespace MLDockLib
                 if (CheckMacString.StartsWith(MAC_Begin))
                 {
                     Console.WriteLine("ExistsDock Add IP:" + ScanIP + " MAC:" + CheckMacString);
-                    ExistsDock.Add(ScanIP);
+                    lock (ExistsDock) ExistsDock.Add(ScanIP);
                 }
             }
         }
@@ -231,7 +231,8 @@ namespace MLDockLib
                                 CheckRecoverDock(monitorDockIP);
                                 if (CMLDock.GetDockListStatus() != null)
                                 {
-                                    p_dock.mDock.mUSBServer = CMLDock.GetDockListStatus().Find(x => x.ServerIP == monitorDockIP);
+                                    // A dock that the service no longer lists keeps the entry it had.
+                                    p_dock.mDock.mUSBServer = CMLDock.GetDockListStatus().Find(x => x.ServerIP == monitorDockIP) ?? p_dock.mDock.mUSBServer;
                                     Thread.Sleep(500);
                                 }
                                 else
@@ -275,6 +276,7 @@ namespace MLDockLib
             }
             CheckRecoverDock(monitorDockIP);
             Console.WriteLine("[Error] CMLUIStateMachine: StateProcess_connecting: can NOT find match IP:" + monitorDockIP);
+            SetState(DockState.idle);
         }
         private void StateProcess_connecting_WaitSMIArrive()
         {
@@ -308,7 +310,7 @@ namespace MLDockLib
         }
         /// <summary>
         /// Returns false while the dock is not yet idle; the machine stays in stop and checks again
-        /// each pass until the dock reports idle.
+        /// each pass until the dock reports idle or leaves the dock list.
         /// </summary>
         private bool StateProcess_stop(bool isSetState = true)
         {
@@ -336,6 +338,10 @@ namespace MLDockLib
                 }
             }
             Console.WriteLine("CMLUIStateMachine: StateProcess_stop: can NOT find match IP:" + monitorDockIP);
+            if (isSetState)
+            {
+                SetState(DockState.idle);
+            }
             return true;
         }
         /// <summary>
@@ -439,9 +445,12 @@ namespace MLDockLib
                 {
                     var ScanIp = items + "." + Convert.ToString(i);
 
-                    if (ExistsDock.Contains(ScanIp))
+                    lock (ExistsDock)
                     {
-                        return;
+                        if (ExistsDock.Contains(ScanIp))
+                        {
+                            return;
+                        }
                     }
                     PingProcessStart(ScanIp);
                     Thread.Sleep(10);
@@ -595,8 +604,8 @@ namespace MLDockLib
         {
             if (m_ref_CMLDockManagement_dockList.Count == 0)
             {
-                isDeviceArrive = true;
                 ArrivePNPDevice = in_PNPDevice;
+                isDeviceArrive = true;
             }
             else
             {
@@ -611,8 +620,8 @@ namespace MLDockLib
                         return;
                     }
                 }
-                isDeviceArrive = true;
                 ArrivePNPDevice = in_PNPDevice;
+                isDeviceArrive = true;
             }
         }
         public bool InsertTask(int In_idx, CUICmdMessage In_Cmd)

@@ -31,14 +31,14 @@ namespace MLDockLib
             return false;
         }
         /// <summary>
-        /// Returns null when the mutex is not obtained within 100 ms.
+        /// Returns null when the mutex is not obtained within 100 ms or the queue is empty.
         /// </summary>
         public CUICmdMessage GetTask()
         {
             CUICmdMessage Temp;
             if (CMLDockTaskQueue_mutex.WaitOne(100))
             {
-                Temp = CMLDockTaskQueue.Dequeue();
+                Temp = (CMLDockTaskQueue.Count > 0) ? CMLDockTaskQueue.Dequeue() : null;
                 CMLDockTaskQueue_mutex.ReleaseMutex();
             }
             else
