@@ -193,6 +193,18 @@ namespace Tests
                 });
                 RowButton(form, 1).PerformClick();
                 Assert.Equal("Invaild IP address", error);
+
+                // A malformed mask is refused the same way, and Cancel answers Cancel.
+                OnDialog<SettingForm>(dlg =>
+                {
+                    Find<TextBox>(dlg, "tbox_mdMASK").Text = "255.255.0";
+                    OnDialog<MessageForm>(msg => { error = msg.Text; msg.Close(); });
+                    Click(dlg, "btn_apply");
+                    Click(dlg, "Check_Btn");
+                });
+                Assert.Equal(DialogResult.Cancel, SettingForm.Show());
+                Assert.Equal("Invalid subnet mask", error);
+                Assert.Equal("255.255.255.0", DockValue("127.0.0.2", "MASK"));
                 Assert.Null(DockValue("127.0.0.2", "REBOOTS"));
 
                 OnDialog<SettingForm>(dlg =>
@@ -232,6 +244,14 @@ namespace Tests
                 Click(form, "btn_Setting");
                 Assert.Equal("127.0.0.3", SetupIni.GetIniStr("Scan", "TargetDockIP"));
                 Assert.True(SetupIni.GetIniBool("Scan", "AutoStart"));
+
+                OnDialog<AutoConnectIPForm>(dlg =>
+                {
+                    Find<TextBox>(dlg, "tbox_mdAutoIP").Text = "127.0.0.4";
+                    Click(dlg, "Check_Btn");
+                });
+                Assert.Equal(DialogResult.Cancel, AutoConnectIPForm.Show());
+                Assert.Equal("127.0.0.3", SetupIni.GetIniStr("Scan", "TargetDockIP"));
             });
         }
 

@@ -60,8 +60,9 @@ namespace MediaServerCenter
     }
 
     /// <summary>
-    /// Blocks in ShowDialog until the dialog closes. isOpenForm is true only during that time. The
-    /// returned value is the shared static result, which only Check_Btn_Click assigns.
+    /// Blocks in ShowDialog until the dialog closes, then disposes it. isOpenForm is true only
+    /// during that time. The returned value is the shared static result, which only
+    /// Check_Btn_Click assigns.
     /// </summary>
     public static DialogResult Show()
     {
@@ -69,6 +70,7 @@ namespace MediaServerCenter
       AutoConnectIPform.TopMost = true;
       isOpenForm = true;
       AutoConnectIPform.ShowDialog();
+      AutoConnectIPform.Dispose();
 
       isOpenForm = false;
       return result;
@@ -76,7 +78,7 @@ namespace MediaServerCenter
 
     private void Check_Btn_Click(object sender, EventArgs e)
     {
-      result = DialogResult.Yes;
+      result = DialogResult.Cancel;
       this.Close();
     }
 

@@ -194,8 +194,8 @@ namespace MediaServerCenter
         }
 
         /// <summary>
-        /// Blocks until the dialog closes. isOpenForm is true only in that window, which CloseForm
-        /// relies on.
+        /// Blocks until the dialog closes, then disposes it. isOpenForm is true only in that
+        /// window, which CloseForm relies on.
         /// </summary>
         public static DialogResult Show()
         {
@@ -207,6 +207,7 @@ namespace MediaServerCenter
             isOpenForm = true;
             Settingform.ShowDialog();
             isOpenForm = false;
+            Settingform.Dispose();
             return result;
         }
 
@@ -231,7 +232,7 @@ namespace MediaServerCenter
 
         private void Check_Btn_Click(object sender, EventArgs e)
         {
-            result = DialogResult.Yes;
+            result = DialogResult.Cancel;
             Close();
         }
 
@@ -314,6 +315,13 @@ namespace MediaServerCenter
             {
                 needToReboot = true;
                 string set_MASK = tbox_mdMASK.Text;
+                if (!ValidationFunc.ValidateIP(set_MASK))
+                {
+                    MessageForm.Show("Invalid subnet mask", "Please input a valid subnet mask", MessageForm.MsgType.ERROR, false);
+                    tbox_mdMASK.Focus();
+                    btn_apply.Enabled = true;
+                    return;
+                }
                 Console.WriteLine("[INFO]" + CurIP + " Set MASK: " + CurMASK + "->" + set_MASK);
                 CDockInfo.SetDockMASK(CurIP, set_MASK);
             }
