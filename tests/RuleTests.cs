@@ -45,20 +45,6 @@ namespace Tests
         }
 
         [Fact]
-        public void NamesSetUnderOneNameAreReadUnderTheOther()
-        {
-            Assert.Equal(UICtrlCmd.start, UICtrlCmd.Active);
-            Assert.Equal(UICtrlCmd.stop, UICtrlCmd.Sleep);
-            Assert.Equal(0, (int)CStateMachineEvent.DockListUpdate);
-            Assert.Equal(CStateMachineEvent.ScanDone, CStateMachineEvent.DockListUpdate);
-            Assert.Equal(CStateMachineEvent.DockStatusUpdate, CStateMachineEvent.AddServerDone);
-            Assert.Equal(CStateMachineEvent.DockStatusUpdate, CStateMachineEvent.DockUSBServerErr);
-            Assert.Equal(CStateMachineEvent.DockStart, CStateMachineEvent.DockIsStart);
-            Assert.Equal(CStateMachineEvent.DockStop, CStateMachineEvent.DockIsStop);
-            Assert.Equal(4, new[] { CStateMachineEvent.ScanDone, CStateMachineEvent.DockStatusUpdate, CStateMachineEvent.DockStart, CStateMachineEvent.DockStop }.Distinct().Count());
-        }
-
-        [Fact]
         public void UpdateDockListReportsAddedVanishedAndChangedDocks()
         {
             Setup();

@@ -62,7 +62,7 @@ namespace MLDockLib
                                     mSTCtrlDock.mUSBServer.mStatus = mSTCtrlDock.GetUSBServiceSerStatus(false);
                                     // Handlers run on this thread. SetState(idle) runs after they
                                     // return, so any state a handler sets here is replaced.
-                                    InformStateMachineEvent(CStateMachineEvent.AddServerDone, mSTCtrlDock.DockIP);
+                                    InformStateMachineEvent(CStateMachineEvent.DockStatusUpdate, mSTCtrlDock.DockIP);
                                     SetState(CStateMachine.DockState.idle);
                                 }
                             }

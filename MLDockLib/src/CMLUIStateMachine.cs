@@ -262,7 +262,7 @@ namespace MLDockLib
                         case (DockState.connecting | DockState.USBServerFail):
                             {
                                 p_dock.mHandler.RecoverUSBServerFail();
-                                InformStateMachineEvent(CStateMachineEvent.DockUSBServerErr, p_dock.mDock.DockIP);
+                                InformStateMachineEvent(CStateMachineEvent.DockStatusUpdate, p_dock.mDock.DockIP);
 
                                 CheckRecoverDock(monitorDockIP);
                                 SetState(DockState.idle);

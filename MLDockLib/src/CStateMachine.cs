@@ -71,7 +71,6 @@ namespace MLDockLib
             working = 0x0400,  // int 1024
             close = 0x0500,  // int 1280
             idle = 0x600,  // int 1536
-            UpdateMachineStatus = idle,  // set by DockForm after the Scan button's docks are added
             stop = 0x700,  // int 1792
             Suspend = 0x800,    // int 2048
 

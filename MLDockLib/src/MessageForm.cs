@@ -12,7 +12,6 @@ namespace MLDockLib
         public enum MsgType
         {
             Error,
-            ERROR = Error,
             Warning,
             OK_Cancel
         }

@@ -1,8 +1,7 @@
 namespace MLDockLib
 {
     /// <summary>
-    /// Commands queued to the UI and dock state machines. DockForm sends Active and Sleep, which
-    /// the state machines read as start and stop.
+    /// Commands queued to the UI and dock state machines.
     /// </summary>
     public enum UICtrlCmd
     {
@@ -12,8 +11,6 @@ namespace MLDockLib
         reboot,
         ScanByPing,
         ScanByUSBService,
-        SM768_Recover,
-        Active = start,
-        Sleep = stop
+        SM768_Recover
     }
 }

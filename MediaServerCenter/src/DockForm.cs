@@ -128,7 +128,7 @@ namespace MediaServerCenter
             this.mDockManagement.GetTargetDock(iniStr).mDock.mCtrlInterface.IsAviable = false;
             CUICmdMessage cUICmdMessage = new CUICmdMessage();
             cUICmdMessage.DockIP = iniStr;
-            cUICmdMessage.mUICtrlCmd = UICtrlCmd.Active;
+            cUICmdMessage.mUICtrlCmd = UICtrlCmd.start;
             // Sent as forced, unlike the manual Start in button_Click.
             cUICmdMessage.IsForce = true;
             if (!this.mDockManagement.PutTask(cUICmdMessage))
@@ -242,14 +242,14 @@ namespace MediaServerCenter
             this.mDockManagement.GetTargetDock(text).mDock.mCtrlInterface.IsAviable = false;
             if (this.btn.Text == "Start")
             {
-                cUICmdMessage.mUICtrlCmd = UICtrlCmd.Active;
+                cUICmdMessage.mUICtrlCmd = UICtrlCmd.start;
                 this.btn.Text = "Stop";
                 this.textBox_info.AppendText("CKVM ip: " + text + " Start\r\n");
                 this.textBox_info.AppendText("Please Wait For Connecting...\r\n");
             }
             else
             {
-                cUICmdMessage.mUICtrlCmd = UICtrlCmd.Sleep;
+                cUICmdMessage.mUICtrlCmd = UICtrlCmd.stop;
                 this.btn.Text = "Start";
                 this.textBox_info.AppendText("CKVM ip: " + text + " Stop\r\n");
                 this.textBox_info.AppendText("Please Wait For Disconnect...\r\n");
@@ -437,8 +437,7 @@ namespace MediaServerCenter
         }
         /// <summary>
         /// Adds every IP returned by UpdateDockList_ScanBtn and then moves the state machine to
-        /// UpdateMachineStatus. An empty ExistsDock or an empty result list leaves the state
-        /// unchanged.
+        /// idle. An empty ExistsDock or an empty result list leaves the state unchanged.
         /// </summary>
         public void UpdateResult_Scanbtn()
         {
@@ -458,7 +457,7 @@ namespace MediaServerCenter
                 CDockHandler newDockHandler = this.mDockManagement.AddDockHandlerToList(current);
                 this.UpdateDockItem(DockForm.UI_DockUIEvent.AddDock, newDockHandler);
             }
-            this.mDockManagement.mUIstatemachine.SetState(CStateMachine.DockState.UpdateMachineStatus);
+            this.mDockManagement.mUIstatemachine.SetState(CStateMachine.DockState.idle);
         }
         public void UIProcessStateEvent(object CMLUIStateMachine, CStateMachineInfo e)
         {
@@ -468,7 +467,7 @@ namespace MediaServerCenter
         }
         private void UIEventProcess(CStateMachineInfo In_Event)
         {
-            if (In_Event.Event == CStateMachineEvent.DockListUpdate)
+            if (In_Event.Event == CStateMachineEvent.ScanDone)
             {
                 this.UpdateScanResult();
                 if (this.mDockManagement.mUIstatemachine.isScanBtn)
@@ -488,7 +487,7 @@ namespace MediaServerCenter
             }
             // Every status-type event refreshes that dock's row and then re-sorts and repositions
             // the overlay buttons.
-            if (In_Event.Event == CStateMachineEvent.DockStatusUpdate || In_Event.Event == CStateMachineEvent.DockIsStart || In_Event.Event == CStateMachineEvent.DockIsStop)
+            if (In_Event.Event == CStateMachineEvent.DockStatusUpdate || In_Event.Event == CStateMachineEvent.DockStart || In_Event.Event == CStateMachineEvent.DockStop)
             {
                 Console.WriteLine("----------------" + In_Event.Event + " Event Start------------------");
                 Console.WriteLine(In_Event.Event + " IP : " + In_Event.DockIP);

@@ -299,7 +299,7 @@ namespace MediaServerCenter
                 string set_IP = tbox_mdIP.Text;
                 if (!ValidationFunc.ValidateIP(set_IP))
                 {
-                    MessageForm.Show("Invaild IP address", "Please input an vaild IP address", MessageForm.MsgType.ERROR, false);
+                    MessageForm.Show("Invaild IP address", "Please input an vaild IP address", MessageForm.MsgType.Error, false);
                     tbox_mdIP.Focus();
                     btn_apply.Enabled = true;
                     return;
@@ -317,7 +317,7 @@ namespace MediaServerCenter
                 string set_MASK = tbox_mdMASK.Text;
                 if (!ValidationFunc.ValidateIP(set_MASK))
                 {
-                    MessageForm.Show("Invalid subnet mask", "Please input a valid subnet mask", MessageForm.MsgType.ERROR, false);
+                    MessageForm.Show("Invalid subnet mask", "Please input a valid subnet mask", MessageForm.MsgType.Error, false);
                     tbox_mdMASK.Focus();
                     btn_apply.Enabled = true;
                     return;
