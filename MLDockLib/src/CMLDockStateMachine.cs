@@ -209,9 +209,9 @@ namespace MLDockLib
                     // StateCheck returns true while the state is unchanged. This branch therefore
                     // runs only when another thread moved the state during the wait, and resetting
                     // the counter makes a later entry wait the full delay.
-                    bool HaveState_BeenChanged = Statehandler_StateCheck(in Cur_DockState);
+                    bool IsState_Unchanged = Statehandler_StateCheck(in Cur_DockState);
 
-                    if (HaveState_BeenChanged == false)
+                    if (IsState_Unchanged == false)
                     {
                         Console.WriteLine("State Changed");
                         Counter_serverconnected = 0;
@@ -283,31 +283,31 @@ namespace MLDockLib
             dockQuality.getSMI_TopQulity();
             if (mSTCtrlDock.mMLMSSrvClient.CheckIniFile() && mSTCtrlDock.mMLMSSrvClient.IsSeverReady())
             {
-                CMSSrvState dckstate = mSTCtrlDock.mMLMSSrvClient.GetServiceState();
-                CSM768Quality_Public tmpdckstate = new CSM768Quality_Public();
+                CMSSrvState srvState = mSTCtrlDock.mMLMSSrvClient.GetServiceState();
+                CSM768Quality_Public smiQuality = new CSM768Quality_Public();
                 // The quality is read back only when the registry read did not fail. On
                 // fail_getRegErr, a freshly built value is written instead.
-                if (dckstate.m_status == CPipeMsg.MLMSStatus.fail_getRegErr)
+                if (srvState.m_status == CPipeMsg.MLMSStatus.fail_getRegErr)
                 {
-                    dockQuality.CheckImgQuality_tmp(tmpdckstate);
+                    dockQuality.CheckImgQuality_tmp(smiQuality);
                     Console.WriteLine("[INFO] fail_getRegErr_SetSMI768Quality");
                     //set
-                    mSTCtrlDock.mMLMSSrvClient.SetSMI768Quality(tmpdckstate);
+                    mSTCtrlDock.mMLMSSrvClient.SetSMI768Quality(smiQuality);
                 }
                 else
                 {
-                    tmpdckstate = mSTCtrlDock.mMLMSSrvClient.GetSMI768Quality();
+                    smiQuality = mSTCtrlDock.mMLMSSrvClient.GetSMI768Quality();
 
                     dockQuality.getSMI_TopQulity();
-                    System.Console.WriteLine("[INFO] tmp.TopQulity:" + tmpdckstate.TopQulity + "/ dockQuality.SMI_TopQulity:" + dockQuality.SMI_TopQulity);
+                    System.Console.WriteLine("[INFO] tmp.TopQulity:" + smiQuality.TopQulity + "/ dockQuality.SMI_TopQulity:" + dockQuality.SMI_TopQulity);
 
-                    if (tmpdckstate.TopQulity != dockQuality.SMI_TopQulity)
+                    if (smiQuality.TopQulity != dockQuality.SMI_TopQulity)
                     {
-                        tmpdckstate.TopQulity = dockQuality.SMI_TopQulity;
-                        dockQuality.CheckImgQuality_tmp(tmpdckstate);
+                        smiQuality.TopQulity = dockQuality.SMI_TopQulity;
+                        dockQuality.CheckImgQuality_tmp(smiQuality);
                         Console.WriteLine("[INFO] update_SetSMI768Quality");
                         //set
-                        mSTCtrlDock.mMLMSSrvClient.SetSMI768Quality(tmpdckstate);
+                        mSTCtrlDock.mMLMSSrvClient.SetSMI768Quality(smiQuality);
                     }
                     else
                     {
@@ -426,9 +426,9 @@ namespace MLDockLib
             {
                 CStateMachine.DockState Cur_DockState = CStateMachine.DockState.stop | CStateMachine.DockState.Stop_Delay;
 
-                bool HaveState_BeenChanged = Statehandler_StateCheck(in Cur_DockState);
+                bool IsState_Unchanged = Statehandler_StateCheck(in Cur_DockState);
 
-                if (HaveState_BeenChanged == false)
+                if (IsState_Unchanged == false)
                 {
                     Console.WriteLine("State Changed");
                     Counter_serverconnected = 0;

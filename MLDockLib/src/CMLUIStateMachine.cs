@@ -430,9 +430,9 @@ namespace MLDockLib
 
             foreach (var items in GetAllIPList)
             {
-                var sbring = items.Split('.');
+                var octets = items.Split('.');
                 // The first three octets form the prefix whatever the real subnet mask is.
-                IPrange = (sbring[0] + "." + sbring[1] + "." + sbring[2]);
+                IPrange = (octets[0] + "." + octets[1] + "." + octets[2]);
                 IPrange_list.Add(IPrange);
             }
 

@@ -83,8 +83,8 @@ namespace MediaServerCenter
             }
             // An empty or whitespace-only TargetDockIP turns auto-connect off even when AutoStart
             // is true.
-            string iniStr = SetupIni.GetIniStr("Scan", "TargetDockIP").Trim();
-            if (iniStr == "")
+            string targetDockIP = SetupIni.GetIniStr("Scan", "TargetDockIP").Trim();
+            if (targetDockIP == "")
             {
                 Console.WriteLine("");
                 return;
@@ -94,13 +94,13 @@ namespace MediaServerCenter
                 for (int i = 0; i < this.listView1_DeviceList.Items.Count; i++)
                 {
                     // Column 2 is the IP. A dock already listed is not added a second time.
-                    if (iniStr == this.listView1_DeviceList.Items[i].SubItems[2].Text)
+                    if (targetDockIP == this.listView1_DeviceList.Items[i].SubItems[2].Text)
                     {
                         return;
                     }
                 }
             }
-            CDockHandler newDockHandler = this.mDockManagement.AddDockHandlerToList(iniStr);
+            CDockHandler newDockHandler = this.mDockManagement.AddDockHandlerToList(targetDockIP);
             this.AddDockListitem(newDockHandler);
         }
         private void AutoConnect_B()
@@ -110,8 +110,8 @@ namespace MediaServerCenter
                 Console.WriteLine("");
                 return;
             }
-            string iniStr = SetupIni.GetIniStr("Scan", "TargetDockIP").Trim();
-            if (iniStr == "")
+            string targetDockIP = SetupIni.GetIniStr("Scan", "TargetDockIP").Trim();
+            if (targetDockIP == "")
             {
                 Console.WriteLine("");
                 return;
@@ -125,18 +125,18 @@ namespace MediaServerCenter
             Thread.Sleep(1000);
             // Cleared before queuing. UpdateBtn and Update_btnSetting take their Enabled state
             // from IsAviable.
-            this.mDockManagement.GetTargetDock(iniStr).mDock.mCtrlInterface.IsAviable = false;
+            this.mDockManagement.GetTargetDock(targetDockIP).mDock.mCtrlInterface.IsAviable = false;
             CUICmdMessage cUICmdMessage = new CUICmdMessage();
-            cUICmdMessage.DockIP = iniStr;
+            cUICmdMessage.DockIP = targetDockIP;
             cUICmdMessage.mUICtrlCmd = UICtrlCmd.start;
             // Sent as forced, unlike the manual Start in button_Click.
             cUICmdMessage.IsForce = true;
             if (!this.mDockManagement.PutTask(cUICmdMessage))
             {
-                Console.WriteLine("Send cmd fail: Dock: " + iniStr + " " + cUICmdMessage.mUICtrlCmd);
+                Console.WriteLine("Send cmd fail: Dock: " + targetDockIP + " " + cUICmdMessage.mUICtrlCmd);
             }
         }
-        private void Form1_Load(object sender, EventArgs e)
+        private void DockForm_Load(object sender, EventArgs e)
         {
             // A 1×36 image list makes every row 36 px high, tall enough for the 29 px overlay
             // buttons placed 4 px below the row top.
@@ -235,28 +235,28 @@ namespace MediaServerCenter
             }
             // Stays disabled until a later UpdateBtn reads IsAviable as true again.
             this.btn.Enabled = false;
-            string text = this.listView1_DeviceList.SelectedItems[0].SubItems[2].Text;
-            Console.WriteLine("CKVM: " + text + " start/stop");
+            string dockIP = this.listView1_DeviceList.SelectedItems[0].SubItems[2].Text;
+            Console.WriteLine("CKVM: " + dockIP + " start/stop");
             CUICmdMessage cUICmdMessage = new CUICmdMessage();
-            cUICmdMessage.DockIP = text;
-            this.mDockManagement.GetTargetDock(text).mDock.mCtrlInterface.IsAviable = false;
+            cUICmdMessage.DockIP = dockIP;
+            this.mDockManagement.GetTargetDock(dockIP).mDock.mCtrlInterface.IsAviable = false;
             if (this.btn.Text == "Start")
             {
                 cUICmdMessage.mUICtrlCmd = UICtrlCmd.start;
                 this.btn.Text = "Stop";
-                this.textBox_info.AppendText("CKVM ip: " + text + " Start\r\n");
+                this.textBox_info.AppendText("CKVM ip: " + dockIP + " Start\r\n");
                 this.textBox_info.AppendText("Please Wait For Connecting...\r\n");
             }
             else
             {
                 cUICmdMessage.mUICtrlCmd = UICtrlCmd.stop;
                 this.btn.Text = "Start";
-                this.textBox_info.AppendText("CKVM ip: " + text + " Stop\r\n");
+                this.textBox_info.AppendText("CKVM ip: " + dockIP + " Stop\r\n");
                 this.textBox_info.AppendText("Please Wait For Disconnect...\r\n");
             }
             if (!this.mDockManagement.PutTask(cUICmdMessage))
             {
-                Console.WriteLine("Send cmd fail: Dock: " + text + " " + cUICmdMessage.mUICtrlCmd);
+                Console.WriteLine("Send cmd fail: Dock: " + dockIP + " " + cUICmdMessage.mUICtrlCmd);
             }
         }
         /// <summary>
@@ -300,8 +300,8 @@ namespace MediaServerCenter
             {
                 // Offsets of 12 and 4 px centre the 66×29 button in the 90 px Action column.
                 this.btn.Location = new System.Drawing.Point(this.listView1_DeviceList.SelectedItems[0].SubItems[4].Bounds.Left + 12, this.listView1_DeviceList.SelectedItems[0].SubItems[4].Bounds.Top + 4);
-                string text = this.listView1_DeviceList.SelectedItems[0].SubItems[2].Text;
-                CUICtrlIF cUICtrlIF = this.mDockManagement.GetSelectedDockStatus(text);
+                string dockIP = this.listView1_DeviceList.SelectedItems[0].SubItems[2].Text;
+                CUICtrlIF cUICtrlIF = this.mDockManagement.GetSelectedDockStatus(dockIP);
                 if (cUICtrlIF != null)
                 {
                     // Without status for the IP, the caption and Enabled state are left as they
@@ -318,8 +318,8 @@ namespace MediaServerCenter
             {
                 // Offsets of 16 and 4 px place the 29×29 button inside the Setting column.
                 this.btnSetting.Location = new System.Drawing.Point(this.listView1_DeviceList.SelectedItems[0].SubItems[5].Bounds.Left + 16, this.listView1_DeviceList.SelectedItems[0].SubItems[5].Bounds.Top + 4);
-                string text = this.listView1_DeviceList.SelectedItems[0].SubItems[2].Text;
-                CUICtrlIF cUICtrlIF = this.mDockManagement.GetSelectedDockStatus(text);
+                string dockIP = this.listView1_DeviceList.SelectedItems[0].SubItems[2].Text;
+                CUICtrlIF cUICtrlIF = this.mDockManagement.GetSelectedDockStatus(dockIP);
                 if (cUICtrlIF != null)
                 {
                     this.btnSetting.Text = "...";
@@ -362,7 +362,7 @@ namespace MediaServerCenter
             this.MLnotifyIcon.Text = this.ProductName;
             Console.WriteLine("ProductName: " + this.ProductName);
             this.MLnotifyIcon.Icon = Properties.Resources.Obvivan_logo_256x256;
-            this.MLnotifyIcon.MouseDoubleClick += new MouseEventHandler(this.MLnotifyIcon_MouseClick);
+            this.MLnotifyIcon.MouseDoubleClick += new MouseEventHandler(this.MLnotifyIcon_MouseDoubleClick);
             this.MLnotifyIcon.Visible = true;
             this.MLnotifyIcon.ContextMenuStrip = this.MLMenuStrip;
             // The Exit item is added at run time, so the designer menu is empty.
@@ -376,7 +376,7 @@ namespace MediaServerCenter
         /// Wired to MouseDoubleClick. Only the left button restores the form, and it is moved back
         /// to the bottom-right corner each time.
         /// </summary>
-        private void MLnotifyIcon_MouseClick(object sender, MouseEventArgs e)
+        private void MLnotifyIcon_MouseDoubleClick(object sender, MouseEventArgs e)
         {
             if (e.Button == MouseButtons.Left)
             {
@@ -446,15 +446,15 @@ namespace MediaServerCenter
                 Console.WriteLine("ExistsDock is Empty");
                 return;
             }
-            System.Collections.Generic.List<string> list = new System.Collections.Generic.List<string>();
-            list = this.mDockManagement.UpdateDockList_ScanBtn();
-            if (list.Count <= 0)
+            System.Collections.Generic.List<string> newDockIPs = new System.Collections.Generic.List<string>();
+            newDockIPs = this.mDockManagement.UpdateDockList_ScanBtn();
+            if (newDockIPs.Count <= 0)
             {
                 return;
             }
-            foreach (string current in list)
+            foreach (string newDockIP in newDockIPs)
             {
-                CDockHandler newDockHandler = this.mDockManagement.AddDockHandlerToList(current);
+                CDockHandler newDockHandler = this.mDockManagement.AddDockHandlerToList(newDockIP);
                 this.UpdateDockItem(DockForm.UI_DockUIEvent.AddDock, newDockHandler);
             }
             this.mDockManagement.mUIstatemachine.SetState(CStateMachine.DockState.idle);
@@ -563,44 +563,44 @@ namespace MediaServerCenter
             {
                 if (In_Dock.mDock.DockIP == this.listView1_DeviceList.Items[i].SubItems[2].Text)
                 {
-                    System.Windows.Forms.ListViewItem.ListViewSubItem listViewSubItem = this.listView1_DeviceList.Items[i].SubItems[3];
+                    System.Windows.Forms.ListViewItem.ListViewSubItem statusSubItem = this.listView1_DeviceList.Items[i].SubItems[3];
                     // Status text comes from row 0 of arry_status, indexed by the USB server
                     // status value.
-                    string text = CMLUIUX.arry_status[0, (int)In_Dock.mDock.mUSBServer.mStatus];
-                    string text2 = listViewSubItem.Text;
-                    listViewSubItem.Text = text;
+                    string newStatus = CMLUIUX.arry_status[0, (int)In_Dock.mDock.mUSBServer.mStatus];
+                    string oldStatus = statusSubItem.Text;
+                    statusSubItem.Text = newStatus;
                     // ID and MAC are read from the device only on an Offline to Online change, so
                     // a dock first listed offline gets them once it comes up.
-                    if (text == "Online" && text2 == "Offline")
+                    if (newStatus == "Online" && oldStatus == "Offline")
                     {
-                        System.Windows.Forms.ListViewItem.ListViewSubItem listViewSubItem2 = this.listView1_DeviceList.Items[i].SubItems[0];
+                        System.Windows.Forms.ListViewItem.ListViewSubItem idSubItem = this.listView1_DeviceList.Items[i].SubItems[0];
                         string dockIDName = CDockInfo.GetDockIDName(In_Dock.mDock.DockIP);
                         if (dockIDName.Trim() == "")
                         {
                             // An empty device ID is shown as "MediaNode".
                             dockIDName = "MediaNode";
                         }
-                        listViewSubItem2.Text = dockIDName;
-                        System.Windows.Forms.ListViewItem.ListViewSubItem listViewSubItem3 = this.listView1_DeviceList.Items[i].SubItems[1];
-                        string text3 = CDockInfo.Get_ETHDock_SYSConfigs(In_Dock.mDock.DockIP, "MAC");
-                        Console.WriteLine(In_Dock.mDock.DockIP + "MAC=" + text3);
-                        if (text3.Trim() == "")
+                        idSubItem.Text = dockIDName;
+                        System.Windows.Forms.ListViewItem.ListViewSubItem macSubItem = this.listView1_DeviceList.Items[i].SubItems[1];
+                        string mac = CDockInfo.Get_ETHDock_SYSConfigs(In_Dock.mDock.DockIP, "MAC");
+                        Console.WriteLine(In_Dock.mDock.DockIP + "MAC=" + mac);
+                        if (mac.Trim() == "")
                         {
-                            text3 = "";
+                            mac = "";
                         }
-                        listViewSubItem3.Text = text3;
+                        macSubItem.Text = mac;
                     }
-                    string text4 = this.listView1_DeviceList.Items[i].SubItems[2].Text;
-                    this.textBox_info.AppendText(text4 + " Status Changed: " + CMLUIUX.arry_status[0, (int)In_Dock.mDock.mUSBServer.mStatus] + "\r\n");
+                    string dockIP = this.listView1_DeviceList.Items[i].SubItems[2].Text;
+                    this.textBox_info.AppendText(dockIP + " Status Changed: " + CMLUIUX.arry_status[0, (int)In_Dock.mDock.mUSBServer.mStatus] + "\r\n");
                 }
             }
         }
         private void ShowNetworkListToUI(System.Collections.Generic.List<CDockHandler> In_List, DockForm.UI_DockUIEvent listUIEvent)
         {
             Console.WriteLine("ShowNetworkListToUI " + listUIEvent);
-            foreach (CDockHandler current in In_List)
+            foreach (CDockHandler dockItem in In_List)
             {
-                this.UpdateDockItem(listUIEvent, current);
+                this.UpdateDockItem(listUIEvent, dockItem);
             }
         }
         /// <summary>
@@ -631,7 +631,7 @@ namespace MediaServerCenter
             this.listView1_DeviceList.Focus();
             this.listView1_DeviceList.Items[0].Selected = true;
         }
-        private void button1_scan_Click(object sender, EventArgs e)
+        private void btn_scan_Click(object sender, EventArgs e)
         {
             this.btn_scan.Text = "Scaning...";
             ButtonStatus(this.btn_scan, false);
@@ -910,7 +910,7 @@ namespace MediaServerCenter
             this.btn_scan.TabStop = false;
             this.btn_scan.Text = "Scan";
             this.btn_scan.UseVisualStyleBackColor = false;
-            this.btn_scan.Click += new EventHandler(this.button1_scan_Click);
+            this.btn_scan.Click += new EventHandler(this.btn_scan_Click);
             this.button2_Add.Font = new System.Drawing.Font("Microsoft JhengHei UI", 9f, System.Drawing.FontStyle.Regular, System.Drawing.GraphicsUnit.Point, 136);
             this.button2_Add.Location = new System.Drawing.Point(749, 52);
             this.button2_Add.Margin = new Padding(10, 10, 3, 3);
@@ -949,7 +949,7 @@ namespace MediaServerCenter
             base.StartPosition = FormStartPosition.CenterScreen;
             this.Text = "IPCKVM_DashBoard";
             base.FormClosing += new FormClosingEventHandler(this.DockForm_FormClosing);
-            base.Load += new EventHandler(this.Form1_Load);
+            base.Load += new EventHandler(this.DockForm_Load);
             base.SizeChanged += new EventHandler(this.DockForm_SizeChanged);
             base.MouseDoubleClick += new MouseEventHandler(this.DockForm_MouseDoubleClick);
             base.Resize += new EventHandler(this.DockForm_Resize);
@@ -995,19 +995,19 @@ namespace MediaServerCenter
             /// </summary>
             public int Compare(object x, object y)
             {
-                System.Windows.Forms.ListViewItem lvi = (System.Windows.Forms.ListViewItem)x;
-                System.Windows.Forms.ListViewItem lvi2 = (System.Windows.Forms.ListViewItem)y;
-                int num = this.ObjectCompare.Compare(
-                    lvi.SubItems[this.ColumnToSort].Text,
-                    lvi2.SubItems[this.ColumnToSort].Text
+                System.Windows.Forms.ListViewItem listviewX = (System.Windows.Forms.ListViewItem)x;
+                System.Windows.Forms.ListViewItem listviewY = (System.Windows.Forms.ListViewItem)y;
+                int compareResult = this.ObjectCompare.Compare(
+                    listviewX.SubItems[this.ColumnToSort].Text,
+                    listviewY.SubItems[this.ColumnToSort].Text
                 );
                 if (this.OrderOfSort == SortOrder.Ascending)
                 {
-                    return num;
+                    return compareResult;
                 }
                 if (this.OrderOfSort == SortOrder.Descending)
                 {
-                    return -num;
+                    return -compareResult;
                 }
                 return 0;
             }

@@ -71,7 +71,7 @@ namespace MediaServerCenter
             this.btn_apply.TabIndex = 29;
             this.btn_apply.Text = "Apply";
             this.btn_apply.UseVisualStyleBackColor = true;
-            this.btn_apply.Click += new System.EventHandler(this.btn_chgCh_Click);
+            this.btn_apply.Click += new System.EventHandler(this.btn_apply_Click);
             // 
             // tbox_setPwd
             // 

@@ -259,7 +259,7 @@ namespace MediaServerCenter
             }
         }
         
-        private void btn_chgCh_Click(object sender, EventArgs e)
+        private void btn_apply_Click(object sender, EventArgs e)
         {
             btn_apply.Enabled = false;
             Console.WriteLine("[INFO] SettingForm Apply Click");
