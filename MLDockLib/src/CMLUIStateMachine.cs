@@ -416,7 +416,6 @@ namespace MLDockLib
         {
             string IPrange = "";
 
-            var IP_list = new List<string>();
             var IPrange_list = new List<string>();
 
             List<string> GetAllIPList = GetAllIP();

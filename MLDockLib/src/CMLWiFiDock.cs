@@ -52,7 +52,6 @@ namespace MLDockLib
 
         #region WiFi
         public List<string> GetAllIP_list() {
-            List<string> ipList = new List<string>();
             return wfdConnector.wifiInfo.GetAllIP();
         }
 

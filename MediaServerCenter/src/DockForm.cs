@@ -411,7 +411,6 @@ namespace MediaServerCenter
         public void UpdateScanResult()
         {
             this.mDockManagement.UpdateDockList();
-            _ = this.mDockManagement.ListDock2Remove.Count;
             if (this.mDockManagement.ListDock2Add.Count > 0)
             {
                 this.ShowNetworkListToUI(this.mDockManagement.ListDock2Add, DockForm.UI_DockUIEvent.AddDock);
@@ -441,13 +440,12 @@ namespace MediaServerCenter
         /// </summary>
         public void UpdateResult_Scanbtn()
         {
-            if (!((IEnumerable<string>)this.mDockManagement.mUIstatemachine.ExistsDock).Any<string>())
+            if (!this.mDockManagement.mUIstatemachine.ExistsDock.Any())
             {
                 Console.WriteLine("ExistsDock is Empty");
                 return;
             }
-            System.Collections.Generic.List<string> newDockIPs = new System.Collections.Generic.List<string>();
-            newDockIPs = this.mDockManagement.UpdateDockList_ScanBtn();
+            System.Collections.Generic.List<string> newDockIPs = this.mDockManagement.UpdateDockList_ScanBtn();
             if (newDockIPs.Count <= 0)
             {
                 return;
