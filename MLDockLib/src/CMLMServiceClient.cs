@@ -138,7 +138,7 @@ namespace MLDockLib
 
                     m_aviable = CIfINI.GetIniBool(CMSSrvIni.Section_SrvCtrl, CMSSrvIni.key_IsAviable, ini_path),
                     m_ready = CIfINI.GetIniBool(CMSSrvIni.Section_SrvCtrl, CMSSrvIni.key_IsReady, ini_path),
-                    m_status = (CPipeMsg.MLMSStatus)CIfINI.GetIniInt(CMSSrvIni.Section_SrvCtrl, CMSSrvIni.key_Status, 6, ini_path)
+                    m_status = (CPipeMsg.MLMSStatus)CIfINI.GetIniInt(CMSSrvIni.Section_SrvCtrl, CMSSrvIni.key_Status, (int)CPipeMsg.MLMSStatus.Unknown, ini_path)
 
                 };
 

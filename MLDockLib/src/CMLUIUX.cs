@@ -27,7 +27,8 @@ namespace MLDockLib
         }
 
         /// <summary>
-        /// One row of 15 status labels, read by column index.
+        /// One row of 15 status labels per Message_languageIdx (only English is given), indexed by
+        /// the USB server status value.
         /// </summary>
         public static string[,] arry_status = {
             {"", "Ready", "Online", "Busy", "Online", "Ready", "Error", "Offline", "Error", "Loading",

@@ -10,8 +10,9 @@ using MLDockCtrl;
 namespace MediaServerCenter
 {
     /// <summary>
-    /// Tray dashboard. Each list row is one dock, keyed by the IP text in column 2. Columns 4 and 5
-    /// hold no text: the shared btn and btnSetting buttons are laid over the selected row instead.
+    /// Tray dashboard. Each list row is one dock, keyed by the IP text in its Idx_IP column. The
+    /// Idx_Button and Idx_ButtonSetting columns hold no text: the shared btn and btnSetting
+    /// buttons are laid over the selected row instead.
     /// </summary>
     public class DockForm : Form
     {
@@ -93,8 +94,8 @@ namespace MediaServerCenter
             {
                 for (int i = 0; i < this.listView1_DeviceList.Items.Count; i++)
                 {
-                    // Column 2 is the IP. A dock already listed is not added a second time.
-                    if (targetDockIP == this.listView1_DeviceList.Items[i].SubItems[2].Text)
+                    // A dock already listed is not added a second time.
+                    if (targetDockIP == this.listView1_DeviceList.Items[i].SubItems[(int)DockForm.UI_DockListitemIdx.Idx_IP].Text)
                     {
                         return;
                     }
@@ -235,7 +236,7 @@ namespace MediaServerCenter
             }
             // Stays disabled until a later UpdateBtn reads IsAviable as true again.
             this.btn.Enabled = false;
-            string dockIP = this.listView1_DeviceList.SelectedItems[0].SubItems[2].Text;
+            string dockIP = this.listView1_DeviceList.SelectedItems[0].SubItems[(int)DockForm.UI_DockListitemIdx.Idx_IP].Text;
             Console.WriteLine("CKVM: " + dockIP + " start/stop");
             CUICmdMessage cUICmdMessage = new CUICmdMessage();
             cUICmdMessage.DockIP = dockIP;
@@ -273,7 +274,7 @@ namespace MediaServerCenter
             }
             else
             {
-                DockForm.curIP = this.listView1_DeviceList.SelectedItems[0].SubItems[2].Text;
+                DockForm.curIP = this.listView1_DeviceList.SelectedItems[0].SubItems[(int)DockForm.UI_DockListitemIdx.Idx_IP].Text;
                 if (DockForm.curIP.StartsWith("Exception") || DockForm.curIP == "")
                 {
                     return;
@@ -299,8 +300,8 @@ namespace MediaServerCenter
             if (this.listView1_DeviceList.SelectedItems.Count > 0)
             {
                 // Offsets of 12 and 4 px centre the 66×29 button in the 90 px Action column.
-                this.btn.Location = new System.Drawing.Point(this.listView1_DeviceList.SelectedItems[0].SubItems[4].Bounds.Left + 12, this.listView1_DeviceList.SelectedItems[0].SubItems[4].Bounds.Top + 4);
-                string dockIP = this.listView1_DeviceList.SelectedItems[0].SubItems[2].Text;
+                this.btn.Location = new System.Drawing.Point(this.listView1_DeviceList.SelectedItems[0].SubItems[(int)DockForm.UI_DockListitemIdx.Idx_Button].Bounds.Left + 12, this.listView1_DeviceList.SelectedItems[0].SubItems[(int)DockForm.UI_DockListitemIdx.Idx_Button].Bounds.Top + 4);
+                string dockIP = this.listView1_DeviceList.SelectedItems[0].SubItems[(int)DockForm.UI_DockListitemIdx.Idx_IP].Text;
                 CUICtrlIF cUICtrlIF = this.mDockManagement.GetSelectedDockStatus(dockIP);
                 if (cUICtrlIF != null)
                 {
@@ -317,8 +318,8 @@ namespace MediaServerCenter
             if (this.listView1_DeviceList.SelectedItems.Count > 0)
             {
                 // Offsets of 16 and 4 px place the 29×29 button inside the Setting column.
-                this.btnSetting.Location = new System.Drawing.Point(this.listView1_DeviceList.SelectedItems[0].SubItems[5].Bounds.Left + 16, this.listView1_DeviceList.SelectedItems[0].SubItems[5].Bounds.Top + 4);
-                string dockIP = this.listView1_DeviceList.SelectedItems[0].SubItems[2].Text;
+                this.btnSetting.Location = new System.Drawing.Point(this.listView1_DeviceList.SelectedItems[0].SubItems[(int)DockForm.UI_DockListitemIdx.Idx_ButtonSetting].Bounds.Left + 16, this.listView1_DeviceList.SelectedItems[0].SubItems[(int)DockForm.UI_DockListitemIdx.Idx_ButtonSetting].Bounds.Top + 4);
+                string dockIP = this.listView1_DeviceList.SelectedItems[0].SubItems[(int)DockForm.UI_DockListitemIdx.Idx_IP].Text;
                 CUICtrlIF cUICtrlIF = this.mDockManagement.GetSelectedDockStatus(dockIP);
                 if (cUICtrlIF != null)
                 {
@@ -559,19 +560,19 @@ namespace MediaServerCenter
         {
             for (int i = 0; i < this.listView1_DeviceList.Items.Count; i++)
             {
-                if (In_Dock.mDock.DockIP == this.listView1_DeviceList.Items[i].SubItems[2].Text)
+                if (In_Dock.mDock.DockIP == this.listView1_DeviceList.Items[i].SubItems[(int)DockForm.UI_DockListitemIdx.Idx_IP].Text)
                 {
-                    System.Windows.Forms.ListViewItem.ListViewSubItem statusSubItem = this.listView1_DeviceList.Items[i].SubItems[3];
-                    // Status text comes from row 0 of arry_status, indexed by the USB server
-                    // status value.
-                    string newStatus = CMLUIUX.arry_status[0, (int)In_Dock.mDock.mUSBServer.mStatus];
+                    System.Windows.Forms.ListViewItem.ListViewSubItem statusSubItem = this.listView1_DeviceList.Items[i].SubItems[(int)DockForm.UI_DockListitemIdx.Idx_status];
+                    // Status text comes from the English row of arry_status, indexed by the USB
+                    // server status value.
+                    string newStatus = CMLUIUX.arry_status[(int)CMLUIUX.Message_languageIdx.English, (int)In_Dock.mDock.mUSBServer.mStatus];
                     string oldStatus = statusSubItem.Text;
                     statusSubItem.Text = newStatus;
                     // ID and MAC are read from the device only on an Offline to Online change, so
                     // a dock first listed offline gets them once it comes up.
                     if (newStatus == "Online" && oldStatus == "Offline")
                     {
-                        System.Windows.Forms.ListViewItem.ListViewSubItem idSubItem = this.listView1_DeviceList.Items[i].SubItems[0];
+                        System.Windows.Forms.ListViewItem.ListViewSubItem idSubItem = this.listView1_DeviceList.Items[i].SubItems[(int)DockForm.UI_DockListitemIdx.Idx_Name];
                         string dockIDName = CDockInfo.GetDockIDName(In_Dock.mDock.DockIP);
                         if (dockIDName.Trim() == "")
                         {
@@ -579,7 +580,7 @@ namespace MediaServerCenter
                             dockIDName = "MediaNode";
                         }
                         idSubItem.Text = dockIDName;
-                        System.Windows.Forms.ListViewItem.ListViewSubItem macSubItem = this.listView1_DeviceList.Items[i].SubItems[1];
+                        System.Windows.Forms.ListViewItem.ListViewSubItem macSubItem = this.listView1_DeviceList.Items[i].SubItems[(int)DockForm.UI_DockListitemIdx.Idx_MAC];
                         string mac = CDockInfo.Get_ETHDock_SYSConfigs(In_Dock.mDock.DockIP, "MAC");
                         Console.WriteLine(In_Dock.mDock.DockIP + "MAC=" + mac);
                         if (mac.Trim() == "")
@@ -588,8 +589,8 @@ namespace MediaServerCenter
                         }
                         macSubItem.Text = mac;
                     }
-                    string dockIP = this.listView1_DeviceList.Items[i].SubItems[2].Text;
-                    this.textBox_info.AppendText(dockIP + " Status Changed: " + CMLUIUX.arry_status[0, (int)In_Dock.mDock.mUSBServer.mStatus] + "\r\n");
+                    string dockIP = this.listView1_DeviceList.Items[i].SubItems[(int)DockForm.UI_DockListitemIdx.Idx_IP].Text;
+                    this.textBox_info.AppendText(dockIP + " Status Changed: " + CMLUIUX.arry_status[(int)CMLUIUX.Message_languageIdx.English, (int)In_Dock.mDock.mUSBServer.mStatus] + "\r\n");
                 }
             }
         }
@@ -612,7 +613,7 @@ namespace MediaServerCenter
                 In_Dock.mDock.Name,
                 In_Dock.mDock.MAC,
                 In_Dock.mDock.DockIP,
-                CMLUIUX.arry_status[0, (int)In_Dock.mDock.mUSBServer.mStatus],
+                CMLUIUX.arry_status[(int)CMLUIUX.Message_languageIdx.English, (int)In_Dock.mDock.mUSBServer.mStatus],
                 "",
                 ""
             });
@@ -625,7 +626,7 @@ namespace MediaServerCenter
             this.UpdateDockItem(DockForm.UI_DockUIEvent.UpdateButton, null);
             this.textBox_info.AppendText("Find Device: " + In_Dock.mDock.Name + "\r\n");
             this.textBox_info.AppendText("IP: " + In_Dock.mDock.DockIP + "\r\n");
-            this.textBox_info.AppendText("Status: " + CMLUIUX.arry_status[0, (int)In_Dock.mDock.mUSBServer.mStatus] + "\r\n");
+            this.textBox_info.AppendText("Status: " + CMLUIUX.arry_status[(int)CMLUIUX.Message_languageIdx.English, (int)In_Dock.mDock.mUSBServer.mStatus] + "\r\n");
             this.listView1_DeviceList.Focus();
             this.listView1_DeviceList.Items[0].Selected = true;
         }
@@ -707,7 +708,7 @@ namespace MediaServerCenter
             {
                 // The dock is removed by IP before its row, while SelectedItems[0] still refers to
                 // it.
-                this.mDockManagement.RemoveDock_ByIP(this.listView1_DeviceList.SelectedItems[0].SubItems[2].Text);
+                this.mDockManagement.RemoveDock_ByIP(this.listView1_DeviceList.SelectedItems[0].SubItems[(int)DockForm.UI_DockListitemIdx.Idx_IP].Text);
                 this.listView1_DeviceList.SelectedItems[0].Remove();
                 this.listView1_DeviceList_mutex.ReleaseMutex();
             }
@@ -729,8 +730,8 @@ namespace MediaServerCenter
         }
         private void listView1_DeviceList_ColumnClick(object sender, ColumnClickEventArgs e)
         {
-            // SortColumn is always 1 after any sort, so clicking column 1 does nothing and
-            // clicking any other column re-sorts by column 1.
+            // SortColumn is always Idx_MAC after any sort, so clicking the MAC column does nothing
+            // and clicking any other column re-sorts by MAC.
             if (e.Column == this.lvwColumnSorter.SortColumn)
             {
                 return;
@@ -742,7 +743,7 @@ namespace MediaServerCenter
         /// </summary>
         private void ListViewSorting()
         {
-            this.lvwColumnSorter.SortColumn = 1;
+            this.lvwColumnSorter.SortColumn = (int)DockForm.UI_DockListitemIdx.Idx_MAC;
             this.lvwColumnSorter.Order = SortOrder.Ascending;
             this.listView1_DeviceList.Sort();
         }
@@ -957,8 +958,7 @@ namespace MediaServerCenter
             base.ResumeLayout(false);
         }
         /// <summary>
-        /// Matches the column order in InitializeComponent. The code indexes SubItems with literal
-        /// numbers in this order, so reordering columns means changing those literals.
+        /// Matches the column order in InitializeComponent. SubItems are indexed by these values.
         /// </summary>
         private enum UI_DockListitemIdx : int
         {
