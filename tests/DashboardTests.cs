@@ -12,7 +12,7 @@ using static Tests.TestEnv;
 namespace Tests
 {
     /// <summary>
-    /// The dashboard's jobs, each on a DockForm driven as its user drives it.
+    /// What the dashboard does, each on a DockForm driven as its user drives it.
     /// </summary>
     [Collection("App")]
     public class DashboardTests

@@ -16,7 +16,7 @@ using static Tests.TestEnv;
 namespace Tests
 {
     /// <summary>
-    /// The library's jobs for its callers.
+    /// What the library does for its callers.
     /// </summary>
     [Collection("App")]
     public class LibraryTests

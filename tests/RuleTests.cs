@@ -12,7 +12,7 @@ using Status = MLUSBService.CUSBServerInfo.USBServiceStatus;
 namespace Tests
 {
     /// <summary>
-    /// The rules that the jobs rest on.
+    /// The rules that the dashboard and the library rest on.
     /// </summary>
     [Collection("App")]
     public class RuleTests
