@@ -297,6 +297,8 @@ namespace MLDockLib
                     // dock; the arrival is bound to the dock being monitored.
                     if (isDeviceArrive)
                     {
+                        // The timeout is stopped too, so it cannot end a later wait early.
+                        WaitSMIArriveInterval.Stop();
                         isDeviceArrive = false;
                         p_dock.mDock.mSM768 = ArrivePNPDevice;
                         Console.WriteLine("[Info] StateProcess_connecting_WaitSMIArrive: dock " + monitorDockIP);
