@@ -282,6 +282,21 @@ namespace Tests
                 Assert.Null(Row(form, "127.0.0.2"));
                 Assert.Empty(form.mDockManagement.GetCurDockListIP());
                 Assert.Equal("", Servers("Registered"));
+
+                // Removed while its Stop waits to add the server back, a dock stays removed.
+                Dock("127.0.0.3", "70:B3:D5:53:00:03");
+                CDockHandler dock = form.mDockManagement.AddDockHandlerToList("127.0.0.3");
+                form.AddDockListitem(dock);
+                Select(form, "127.0.0.3");
+                Button action = RowButton(form, 0);
+                Assert.True(WaitFor(() => action.Text == "Start" && action.Enabled));
+                action.PerformClick();
+                Assert.True(WaitFor(() => action.Text == "Stop" && action.Enabled));
+                action.PerformClick();
+                Assert.True(WaitFor(() => Servers("Registered") == ""));
+                Click(form, "button2_Remove");
+                Assert.True(WaitFor(() => dock.mHandler.statehandler == CStateMachine.DockState.idle));
+                Assert.Equal("", Servers("Registered"));
             });
         }
 

@@ -42,6 +42,8 @@ namespace MLDockLib
         public CUICtrlIF mCtrlInterface = new CUICtrlIF();
 
         public bool IsSMIRemoved = false;
+        /// <summary> Set by RemoveServer and cleared by AddServer, so a Stop does not add back a removed server </summary>
+        private bool IsServerRemoved = false;
         public bool IsRecoverSMIProcessing = false;
         private Thread Recover_Thread;
 
@@ -254,6 +256,7 @@ namespace MLDockLib
                 return false;
             }
 
+            IsServerRemoved = false;
             return mUSBservice.AddServer();
         }
 
@@ -276,10 +279,11 @@ namespace MLDockLib
 
             mSM768 = null;
 
-            // Blocks the calling thread for 12 seconds between the delete and the re-add.
+            // Blocks the calling thread for 12 seconds between the delete and the re-add. A dock
+            // removed during the wait stays removed.
             Thread.Sleep(12000);
 
-            mUSBservice.AddServer();
+            if (!IsServerRemoved) mUSBservice.AddServer();
         }
 
         public virtual void RemoveServer()
@@ -288,6 +292,7 @@ namespace MLDockLib
             // Unlike StopServer, the server is not added back, and isDocking stays cleared even if
             // DeleteServer throws.
             mCtrlInterface.isDocking = false;
+            IsServerRemoved = true;
             try
             {
                 mUSBservice.DeleteServer();
