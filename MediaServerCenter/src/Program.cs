@@ -273,8 +273,7 @@ namespace MediaServerCenter
     {
       // Passing true only affects GetPreamble. GetBytes never emits a byte order mark, so the file
       // starts directly with the text.
-      System.Text.UTF8Encoding temp = new System.Text.UTF8Encoding(true);
-      byte[] info = temp.GetBytes(value);
+      byte[] info = new System.Text.UTF8Encoding(true).GetBytes(value);
       fs.Write(info, 0, info.Length);
     }
     public static void CreateConsole()

@@ -148,8 +148,7 @@ namespace MediaServerCenter
                 return false;
             foreach (string item in getChSet)
             {
-                int temp;
-                if (string.IsNullOrEmpty(item) || !Int32.TryParse(item, out temp) || !MLNetwork.CMLNetworkInfo.WiFiChannelSet.ContainsKey(item))
+                if (string.IsNullOrEmpty(item) || !Int32.TryParse(item, out _) || !MLNetwork.CMLNetworkInfo.WiFiChannelSet.ContainsKey(item))
                 {
                     Console.WriteLine("Reading channel wrong format detected!!");
                     return false;
