@@ -107,7 +107,7 @@ namespace MLDockLib
         /// Invoked synchronously on the thread that calls InformStateMachineEvent.
         /// </summary>
         public System.EventHandler<CStateMachineInfo> StateMachineEventHandler;
-        private CStateMachineInfo tmpcStateMachine;
+        private CStateMachineInfo mStateMachineInfo;
         private bool IsUSBServiceAviable = true;
 
         /// <summary>
@@ -121,7 +121,7 @@ namespace MLDockLib
             MAC_Begin = SetupIni.GetMAC_Begin(); //"70B3D553"
             mDCDelay = SetupIni.GetDelayCount();
 
-            tmpcStateMachine = new CStateMachineInfo(CStateMachineEvent.ScanDone);
+            mStateMachineInfo = new CStateMachineInfo(CStateMachineEvent.ScanDone);
 
         }
         /// <summary>
@@ -257,9 +257,9 @@ namespace MLDockLib
         {
             // The shared args object is overwritten on every call, so a handler that keeps it sees
             // later events.
-            tmpcStateMachine.Event = In_event;
-            tmpcStateMachine.DockIP = in_ip;
-            StateMachineEventHandler?.Invoke(this, tmpcStateMachine);
+            mStateMachineInfo.Event = In_event;
+            mStateMachineInfo.DockIP = in_ip;
+            StateMachineEventHandler?.Invoke(this, mStateMachineInfo);
         }
 
 
